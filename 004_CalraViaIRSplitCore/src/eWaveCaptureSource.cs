@@ -1,0 +1,12 @@
+namespace CalraVia.IRSplit.Core
+{
+    /// <summary>
+    /// File has no dedicated backend in WaveCaptureService.
+    /// </summary>
+    public enum eWaveCaptureSource
+    {
+        File,
+        SerialPort,
+        Pelsario
+    }
+}
