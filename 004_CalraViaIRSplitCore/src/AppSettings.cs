@@ -303,8 +303,8 @@ namespace CalraVia.IRSplit.Core
             set
             {
                 Check.ValidateNotNullPrecondition(value);
-                // Only names beginning with "COM" are accepted, for example "COM3".
-                Check.ValidatePrecondition(value.StartsWith("COM"));
+                // Only port names are accepted: "COM3" on Windows, "/dev/ttyACM0" under Mono.
+                Check.ValidatePrecondition(value.StartsWith("COM") || value.StartsWith("/dev/"));
 
                 m_pelsarioPortName = value;
             }
@@ -323,8 +323,8 @@ namespace CalraVia.IRSplit.Core
             set
             {
                 Check.ValidateNotNullPrecondition(value);
-                // Same rule as PelsarioPortName: non-null and starting with "COM".
-                Check.ValidatePrecondition(value.StartsWith("COM"));
+                // Same rule as PelsarioPortName: non-null and a port name.
+                Check.ValidatePrecondition(value.StartsWith("COM") || value.StartsWith("/dev/"));
 
                 m_waveCapturePortName = value;
             }

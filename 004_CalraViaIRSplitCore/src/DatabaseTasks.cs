@@ -105,7 +105,7 @@ namespace CalraVia.IRSplit.Core
                 FileInfo fileInfo = new FileInfo(sfd.FileName);
                 if (appSettings.CompressFiles)  //zip compression
                 {
-                    string tempFolder = AppFolderManager.GetFolder(eAppFolderType.Temp);
+                    string tempFolder = AppFolderManager.GetFolder(eAppFolderType.TemporaryFolder);
                     string tempDestFilename = Path.Combine(tempFolder, fileInfo.Name);
                     // A trailing "z" is dropped from the temporary name so the uncompressed file
                     // does not share the zipped extension.
@@ -224,7 +224,7 @@ namespace CalraVia.IRSplit.Core
             ExportedModel expModel;
             if (fileInfo.Extension.ToLower() == Singleton<AppSettings>.Instance.ZippedExportedModelFileExtension.ToLower())
             {
-                string tempFolder = AppFolderManager.GetFolder(eAppFolderType.Temp);
+                string tempFolder = AppFolderManager.GetFolder(eAppFolderType.TemporaryFolder);
                 string tempDestFilename = Path.Combine(tempFolder, Guid.NewGuid().ToString());
                 ZipCompressionService.Decompress(fileName, tempDestFilename, PasswordRepository.ExportedModelPassword);
                 expModel = ExportedModelSerializer.Deserialize(tempDestFilename);
@@ -249,15 +249,15 @@ namespace CalraVia.IRSplit.Core
         public static Model TryGetFirstAvailableModel(bool skipInstallerPersonalDb)
         {
             //prima controlla InstallerPrivate
-            Model firstModel = _TryGetFirstAvailableModel(eDatabaseType.InstallerPrivate);
+            Model firstModel = _TryGetFirstAvailableModel(eDatabaseType.CalraViaPersonal);
             if (firstModel != null)
             {
                 return firstModel;
             }
             DatabasePolicy databasePolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.Database);
-            if (databasePolicy.CanViewDatabase(eDatabaseType.System))
+            if (databasePolicy.CanViewDatabase(eDatabaseType.CalraViaPublic))
             {
-                firstModel = _TryGetFirstAvailableModel(eDatabaseType.System);
+                firstModel = _TryGetFirstAvailableModel(eDatabaseType.CalraViaPublic);
                 if (firstModel != null)
                 {
                     return firstModel;

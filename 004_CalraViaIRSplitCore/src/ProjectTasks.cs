@@ -135,7 +135,7 @@ namespace CalraVia.IRSplit.Core
                     fileName = filePathWithoutExt + settings.ZippedProjectFileExtension;
                 }
 
-                string extractedFolder = AppFolderManager.GetFolder(eAppFolderType.Tmp);
+                string extractedFolder = AppFolderManager.GetFolder(eAppFolderType.TemporaryFolder);
 
                 // Uses the name as typed, before the extension swap above.
                 var xDocumentFile = Path.Combine(extractedFolder, fileInfo.Name);
@@ -205,13 +205,12 @@ namespace CalraVia.IRSplit.Core
             string tmpFileName = null;
             if (fileInfo.Extension.ToLower() == Singleton<AppSettings>.Instance.ZippedProjectFileExtension.ToLower())
             {
-                string extractedFolder = AppFolderManager.GetFolder(eAppFolderType.Tmp);
+                string extractedFolder = AppFolderManager.GetFolder(eAppFolderType.TemporaryFolder);
 
                 // A GUID name keeps concurrent opens from clashing in the shared temp folder.
                 tmpFileName = Path.Combine(extractedFolder, Guid.NewGuid().ToString());
-                // Decompresses with ExportedModelPassword, while Save compresses with
-                // ProjectPassword.
-                ZipCompressionService.Decompress(fileName, tmpFileName, PasswordRepository.ExportedModelPassword);
+                // Decompresses with the same ProjectPassword that Save compresses with.
+                ZipCompressionService.Decompress(fileName, tmpFileName, PasswordRepository.ProjectPassword);
                 fileName = tmpFileName;
             }
 

@@ -116,7 +116,7 @@ namespace CalraVia.IRSplit.Core
                 }
 
                 // If the engine founds a board, stop all the other engines.
-                if (e.Value == eOperationResult.Success)
+                if (e.Value == eOperationResult.Ok)
                 {
                     ms_foundComPort = engine.ComPort;
                     // The remaining engines are only unsubscribed and dropped, not stopped, so

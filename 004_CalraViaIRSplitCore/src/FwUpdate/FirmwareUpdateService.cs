@@ -339,7 +339,7 @@ namespace CalraVia.IRSplit.Core.FwUpdate
             bool startResult = false;
             // On failure of the device info query, validation and the mode switch are skipped and
             // the updater runs anyway.
-            if (e.Value == eOperationResult.Success)
+            if (e.Value == eOperationResult.Ok)
             {
                 var args =
                     new CancelableEventArgs<DeviceInfo>(m_deviceInfoRequestEngine.DeviceInfo);
@@ -378,7 +378,7 @@ namespace CalraVia.IRSplit.Core.FwUpdate
                                                                         EventArgs<eOperationResult>
                                                                             e)
         {
-            if (e.Value == eOperationResult.Success)
+            if (e.Value == eOperationResult.Ok)
             {
                 // State is still EnteringFwUpdateMode, so this reports 10/110 again; the worker
                 // then sets UpdatingFirmware.

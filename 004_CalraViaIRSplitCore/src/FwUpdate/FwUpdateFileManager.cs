@@ -76,7 +76,7 @@ namespace CalraVia.IRSplit.Core.FwUpdate
             // Reset first, so a failed call leaves the paths unreadable even after an earlier
             // success.
             m_validated = false;
-            m_extractFolder = Path.Combine(AppFolderManager.GetFolder(eAppFolderType.Temp), Guid.NewGuid().ToString());
+            m_extractFolder = Path.Combine(AppFolderManager.GetFolder(eAppFolderType.TemporaryFolder), Guid.NewGuid().ToString());
 
             try
             {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Principal;
 using CalraVia.IRSplit.Entities;
-using CalraVia.IRSplit.Network.TransferProtocol;
 using CalraVia.IRSplit.Common.Diagnostics;
 
 namespace CalraVia.IRSplit.Core.Security
@@ -32,19 +31,19 @@ namespace CalraVia.IRSplit.Core.Security
         private static User _CreateAnonymousUser()
         {
             DatabasePolicy dbPolicy = new DatabasePolicy();
-            dbPolicy.InitCanViewDatabase(eDatabaseType.eUser | eDatabaseType.eStandard);
-            dbPolicy.InitCanDeleteWaves(eDatabaseType.eUser);
-            dbPolicy.InitCanAddBrand(eDatabaseType.eUser);
-            dbPolicy.InitCanRemoveBrand(eDatabaseType.eUser);
-            dbPolicy.InitCanRenameBrand(eDatabaseType.eUser);
-            dbPolicy.InitCanAddModel(eDatabaseType.eUser);
-            dbPolicy.InitCanRemoveModel(eDatabaseType.eUser);
-            dbPolicy.InitCanRenameModel(eDatabaseType.eUser);
-            dbPolicy.InitCanModifyModeCaps(eDatabaseType.eUser);
-            dbPolicy.InitCanAddSingleWave(eDatabaseType.eUser);
+            dbPolicy.InitCanViewDatabase(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic);
+            dbPolicy.InitCanDeleteWaves(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanAddBrand(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanRemoveBrand(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanRenameBrand(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanAddModel(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanRemoveModel(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanRenameModel(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanModifyModeCaps(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanAddSingleWave(eDatabaseType.InstallerPersonal);
             // Repeats the grant made above for deleting waves on the user database.
-            dbPolicy.InitCanDeleteWaves(eDatabaseType.eUser);
-            dbPolicy.InitCanModifyWaveDescription(eDatabaseType.eUser);
+            dbPolicy.InitCanDeleteWaves(eDatabaseType.InstallerPersonal);
+            dbPolicy.InitCanModifyWaveDescription(eDatabaseType.InstallerPersonal);
 
             return new User("Anonymous", new List<Policy> { dbPolicy });
         }
@@ -55,18 +54,18 @@ namespace CalraVia.IRSplit.Core.Security
         private static User _CreateAdminUser()
         {
             DatabasePolicy dbPolicy = new DatabasePolicy();
-            dbPolicy.InitCanViewDatabase(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanAddBrand(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanRemoveBrand(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanRenameBrand(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanAddModel(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanRemoveModel(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanRenameModel(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanModifyModeCaps(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanAddSingleWave(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanAddMultiWaves(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanDeleteWaves(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanModifyWaveDescription(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
+            dbPolicy.InitCanViewDatabase(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddBrand(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRemoveBrand(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRenameBrand(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddModel(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRemoveModel(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRenameModel(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanModifyModeCaps(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddSingleWave(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddMultiWaves(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanDeleteWaves(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanModifyWaveDescription(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
 
             return new User("Admin", new List<Policy> { dbPolicy });
         }
@@ -78,18 +77,18 @@ namespace CalraVia.IRSplit.Core.Security
         private static User _CreatePowerUser()
         {
             DatabasePolicy dbPolicy = new DatabasePolicy();
-            dbPolicy.InitCanViewDatabase(eDatabaseType.eUser | eDatabaseType.eStandard | eDatabaseType.eProject);
-            dbPolicy.InitCanAddBrand(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanRemoveBrand(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanRenameBrand(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanAddModel(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanRemoveModel(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanRenameModel(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanModifyModeCaps(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanAddSingleWave(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanAddMultiWaves(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanDeleteWaves(eDatabaseType.eUser | eDatabaseType.eProject);
-            dbPolicy.InitCanModifyWaveDescription(eDatabaseType.eUser | eDatabaseType.eProject);
+            dbPolicy.InitCanViewDatabase(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPublic | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddBrand(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRemoveBrand(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRenameBrand(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddModel(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRemoveModel(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanRenameModel(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanModifyModeCaps(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddSingleWave(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanAddMultiWaves(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanDeleteWaves(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
+            dbPolicy.InitCanModifyWaveDescription(eDatabaseType.InstallerPersonal | eDatabaseType.CalraViaPersonal);
 
             return new User("Power", new List<Policy> { dbPolicy });
         }

@@ -242,7 +242,7 @@ namespace CalraVia.IRSplit.Core.Serializing
                     // Guess for such files: if any wave carries search tags the model is treated
                     // as user, otherwise as standard. With no waves at all the result is standard.
                     bool someSearchAttribute = modelWaves.Any(w => !w.SearchTags.IsEmpty);
-                    modelSourceDatabase = someSearchAttribute ? eDatabaseType.eUser : eDatabaseType.eStandard;
+                    modelSourceDatabase = someSearchAttribute ? eDatabaseType.InstallerPersonal : eDatabaseType.CalraViaPublic;
                 }                                
 
                 return new ExportedModel(modelName, new Guid(modelGuid), modelBrand, modelWaves, modelModeCaps, modelSourceDatabase);

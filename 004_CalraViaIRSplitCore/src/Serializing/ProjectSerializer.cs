@@ -159,7 +159,7 @@ namespace CalraVia.IRSplit.Core.Serializing
             }
             catch (Exception e)
             {
-                Logger.WriteException(e);
+                Logger.WriteException(e, false);
                 deserializedProject = null;
             }
 

@@ -34,11 +34,10 @@ namespace CalraVia.IRSplit.Core.Validators
             {
                 return;
             }
-            // Zero and more than one power-off command both report the same missing-power-off
-            // message.
+            // Exactly one power-off command is expected: none and more than one are both errors.
             int powerOffCount = m_target.WaveForms.Count(w => w.IsPowerOff());
             if (powerOffCount == 0) { _AddError(Texts.msgMissingPowerOffWave); }
-            if (powerOffCount > 1) { _AddError(Texts.msgMissingPowerOffWave); }
+            if (powerOffCount > 1) { _AddError(Texts.msgMoreThanOnePowerOffWaveExists); }
 
             _SearchForDuplicatedWaves();
             /// adesso verifico: 

@@ -27,7 +27,7 @@ namespace CalraVia.IRSplit.Core.Validators
             Check.ValidateNotNullPrecondition(model);
             Validator validator = null;
             // System models get the database validator; every other type gets the standalone one.
-            if (model.Type == eModelType.System)
+            if (model.Type == eModelType.Database)
             {
                 validator = new DatabaseModelValidator(model);
             }
@@ -44,7 +44,7 @@ namespace CalraVia.IRSplit.Core.Validators
             Check.ValidateNotNullPrecondition(project);
 
             Validator validator = null;
-            if (project.Type == eProjectType.System)
+            if (project.Type == eProjectType.Database)
             {
                 validator = new DatabaseProjectValidator(project);
             }

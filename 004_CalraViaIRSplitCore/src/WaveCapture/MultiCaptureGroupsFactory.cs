@@ -81,7 +81,7 @@ namespace CalraVia.IRSplit.Core.WaveCapture
                 }
             }
 
-            var tempDegType = (NumericTagType)tagTypeRepos[eTagTypeId.TempDeg];
+            var tempDegType = (NumericTagType)tagTypeRepos[eTagTypeId.Temperature];
             var tempInfo = new TagTypeInfo(tempDegType);
             tagTypeInfos.Add(tempInfo);
             if (modeCap.TemperatureSetpointAvailable)

@@ -67,7 +67,7 @@ namespace CalraVia.IRSplit.Core.WaveCapture
 
                 // Only a timeout is reported distinctly; every other acquisition failure maps to
                 // Generic.
-                if (acqRes == eAcquisitionResult.TimeoutError)
+                if (acqRes == eAcquisitionResult.Timeout)
                 {
                     reason = eWaveCaptureErrorReason.Timeout;
                 }

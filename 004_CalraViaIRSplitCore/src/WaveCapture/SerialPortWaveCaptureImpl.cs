@@ -189,7 +189,7 @@ namespace CalraVia.IRSplit.Core.WaveCapture
             m_serialPortManager = new SerialPortManager(comPortName,
                 SerialPortManager.eBaudRate._57600,
                 Parity.None,
-                SerialPortManager.eDataBits._8, StopBits.One);
+                SerialPortManager.eDataBits.Eight, StopBits.One);
 
             m_serialPortManager.DataReceived += _Handle_SerialPortManager_DataReceived;
 
