@@ -8,6 +8,14 @@ namespace calravia.common.Exceptions
     /// </summary>
     public class BTException : Exception
     {
+        /// <summary>
+        /// Codes of a failed product upgrade (the application folders could not be copied).
+        /// </summary>
+        public enum ProductUpgradeError
+        {
+            FAIL_TO_UPGRADE_PRODUCT = 11000
+        }
+
         private Type _errorEnumType;
         private int _errorCode;
         private string[] _args;

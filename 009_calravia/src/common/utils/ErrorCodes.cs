@@ -36,6 +36,13 @@ namespace calravia.common.utils
         RunConsoleAppProblem = 10020,
         ProtocolMgrFirmwareUpdateError = 10021,
 
+        // launcher context
+        LoggerError = 10022,
+        ConfirmNotRootDirClientLauncher = 10023,
+        NofileConfigurationLauncher = 10024,
+        NoFileConfigXMLResource = 10025,
+        XMLResourceError = 10026,
+
         // integrity check
         internalErrorDuringExtrafileAnalysis = 1112,
         extraStructNotValid_NoDir = 1113,

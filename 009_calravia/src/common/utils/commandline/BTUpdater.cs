@@ -258,7 +258,7 @@ namespace calravia.common.utils.commandline
                                 ContextCommon.log.Info("Deleting directory " + toDirPath);
                                 // The whole target folder is emptied before the copy, so the
                                 // single-file rule holds on the client side as well.
-                                BTUtil.ClearFolder(toDirPath, BTUtil.DeleteOptions.filesAndSubdirectories);
+                                BTUtil.ClearFolder(toDirPath, BTUtil.DeleteOptions.BT_DIACTORY_CONTENT);
                             }
                             // Overwrite is needed because the target already exists in this
                             // branch.
@@ -273,7 +273,7 @@ namespace calravia.common.utils.commandline
                         if (cleanToDirPathIfNeededOneFile)
                         {
                             ContextCommon.log.Info("Deleting directory " + toDirPath);
-                            BTUtil.ClearFolder(toDirPath, BTUtil.DeleteOptions.filesAndSubdirectories);
+                            BTUtil.ClearFolder(toDirPath, BTUtil.DeleteOptions.BT_DIACTORY_CONTENT);
                         }
                         File.Copy(fileCli, f2path, true);
                         updated = true;

@@ -137,7 +137,7 @@ namespace calravia.common.utils.commandline
 		catch (System.Exception ex)
 		{
 			log = null;
-			throw (new BTException(ErrorCodes.LoggerError, ex.Message, typeof(ErrorCodes)));
+			throw (new BTException((int)ErrorCodes.LoggerError, ex.Message, typeof(ErrorCodes)));
 		}
 	}
 
@@ -158,7 +158,7 @@ namespace calravia.common.utils.commandline
 		}
 		catch (System.Exception ex)
 		{
-			throw (new BTException(ErrorCodes.LoggerError, ex.Message, typeof(ErrorCodes)));
+			throw (new BTException((int)ErrorCodes.LoggerError, ex.Message, typeof(ErrorCodes)));
 		}
 	}
 
@@ -176,11 +176,11 @@ namespace calravia.common.utils.commandline
         }
         catch (FileNotFoundException)
         {
-            throw (new BTException(ArgumentErrorCodes.XMLDefaultArgFileNotFound, xmlFilePath, typeof(ArgumentErrorCodes)));
+            throw (new BTException((int)ArgumentErrorCodes.DefaultArgValuesNotFound, xmlFilePath, typeof(ArgumentErrorCodes)));
         }
         catch (System.Exception ex)
         {
-            throw (new BTException(ArgumentErrorCodes.XMLDefaultArgFileError, ex.Message, typeof(ArgumentErrorCodes)));
+            throw (new BTException((int)ArgumentErrorCodes.DefaultArgValuesLoadError, ex.Message, typeof(ArgumentErrorCodes)));
         }
 
         return xmlPP;
@@ -201,7 +201,7 @@ namespace calravia.common.utils.commandline
 				Argument arg = Argument.findArgumentInArgList(args[i], expectedArgs);
 				if (arg == null)
 				{
-					throw (new BTException(ArgumentErrorCodes.SyntaxErrorNotRecognizedArgument, args[i], typeof(ArgumentErrorCodes)));
+					throw (new BTException((int)ArgumentErrorCodes.UnexpectedArgument, args[i], typeof(ArgumentErrorCodes)));
 				}
 
                 // setValue returns the index of the next argument to read, so one argument can
@@ -217,7 +217,7 @@ namespace calravia.common.utils.commandline
 				{					
 					if (arg.IsMandatory == true)
 					{
-						throw (new BTException(ArgumentErrorCodes.SyntaxErrorMissingMand, arg.Alias, typeof(ArgumentErrorCodes)));
+						throw (new BTException((int)ArgumentErrorCodes.ExpectedArgumentSet, arg.Alias, typeof(ArgumentErrorCodes)));
 					}
 					else
 					{
@@ -232,7 +232,7 @@ namespace calravia.common.utils.commandline
 		}
 		catch (System.Exception ex)
 		{
-			throw (new BTException(ArgumentErrorCodes.SyntaxErrorGeneric, ex.Message, typeof(ArgumentErrorCodes)));
+			throw (new BTException((int)ArgumentErrorCodes.WrongUsage, ex.Message, typeof(ArgumentErrorCodes)));
 		}
 	}
 
@@ -264,7 +264,7 @@ namespace calravia.common.utils.commandline
             consoleTrace.debug("... from " + rootdirClient);
             if (!Directory.Exists(rootdirClient))
             {
-                throw new BTException(ErrorCodes.ConfirmNotRootDirClientLauncher, rootdirClient, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.ConfirmNotRootDirClientLauncher, rootdirClient, typeof(ErrorCodes));
             }
 
             // GENERAL ENTRIES
@@ -277,14 +277,14 @@ namespace calravia.common.utils.commandline
                 String updaterSubdir = rootdirClient + Path.DirectorySeparatorChar + getCfgKey("subdirUpdater");
                 if (!Directory.Exists(updaterSubdir))
                 {
-                    throw new BTException(ErrorCodes.ConfirmNotRootDirClientLauncher, updaterSubdir, typeof(ErrorCodes));
+                    throw new BTException((int)ErrorCodes.ConfirmNotRootDirClientLauncher, updaterSubdir, typeof(ErrorCodes));
                 }
 
                 // existence of updater exe
                 String updaterSubdirExe = updaterSubdir + Path.DirectorySeparatorChar + getCfgKey("exerunUpdater");
                 if (!File.Exists(updaterSubdirExe))
                 {
-                    throw new BTException(ErrorCodes.NofileConfigurationLauncher, updaterSubdirExe, typeof(ErrorCodes));
+                    throw new BTException((int)ErrorCodes.NofileConfigurationLauncher, updaterSubdirExe, typeof(ErrorCodes));
                 }
 
                 // OK: very well, all in place
@@ -299,7 +299,7 @@ namespace calravia.common.utils.commandline
         }
         catch (System.Exception ex)
         {
-            throw (new BTException(ErrorCodes.ConfirmNotRootDirClientLauncher, rootdirClient + "; " + ex.Message, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.ConfirmNotRootDirClientLauncher, rootdirClient + "; " + ex.Message, typeof(ErrorCodes)));
         }
     }
 
@@ -314,7 +314,7 @@ namespace calravia.common.utils.commandline
             String cfgKey = clientLauncherConfigXML.GetProperty("resource/" + keyToRead, null);
             if (String.IsNullOrEmpty(cfgKey))
             {
-                throw new BTException(ErrorCodes.NofileConfigurationLauncher, keyToRead, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.NofileConfigurationLauncher, keyToRead, typeof(ErrorCodes));
             }
             return cfgKey;
         }
@@ -324,7 +324,7 @@ namespace calravia.common.utils.commandline
         }
         catch (System.Exception ex)
         {
-            throw (new BTException(ErrorCodes.NofileConfigurationLauncher, keyToRead + ": " + ex.Message, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.NofileConfigurationLauncher, keyToRead + ": " + ex.Message, typeof(ErrorCodes)));
         }
     }
 
@@ -353,7 +353,7 @@ namespace calravia.common.utils.commandline
         }
         catch (System.Exception ex)
         {
-            throw (new BTException(ErrorCodes.ConfirmNotRootDirClientLauncher, ex.Message, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.ConfirmNotRootDirClientLauncher, ex.Message, typeof(ErrorCodes)));
         }
 	}
 
@@ -457,11 +457,11 @@ namespace calravia.common.utils.commandline
         }
         catch (Win32Exception ex)
         {
-            throw (new BTException(ErrorCodes.LaunchExeUpdaterFailed, ex.Message, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.RunConsoleAppNativeProblem, ex.Message, typeof(ErrorCodes)));
         }
         catch (System.Exception ex)
         {
-            throw (new BTException(ErrorCodes.LaunchExeUpdaterError, ex.Message, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.RunConsoleAppProblem, ex.Message, typeof(ErrorCodes)));
         }
         finally
         {
@@ -490,11 +490,11 @@ namespace calravia.common.utils.commandline
         }
         catch (FileNotFoundException)
         {
-            throw (new BTException(ErrorCodes.NoFileConfigXMLResource, xmlFilePath, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.NoFileConfigXMLResource, xmlFilePath, typeof(ErrorCodes)));
         }
         catch (System.Exception ex)
         {
-            throw (new BTException(ErrorCodes.XMLResourceError, ex.Message, typeof(ErrorCodes)));
+            throw (new BTException((int)ErrorCodes.XMLResourceError, ex.Message, typeof(ErrorCodes)));
         }
        
         return xmlPP;
@@ -548,7 +548,7 @@ namespace calravia.common.utils.commandline
 	#endregion
 
     /// <summary>
-    /// Treats an empty value the same as a missing node and throws XMLDataMissing.
+    /// Treats an empty value the same as a missing node and throws ExpectedDefaultArgKey.
     /// </summary>
     public static string GetPropertyMandatory(XmlPropertiesFileParser xmlDevParams, string nodeName)
     {
@@ -556,7 +556,7 @@ namespace calravia.common.utils.commandline
         string val = xmlDevParams.GetProperty(nodeName, null);
         if (String.IsNullOrEmpty(val))
         {
-            throw new BTException(ArgumentErrorCodes.XMLDataMissing, nodeName, typeof(ArgumentErrorCodes));
+            throw new BTException((int)ArgumentErrorCodes.ExpectedDefaultArgKey, nodeName, typeof(ArgumentErrorCodes));
         }
         return val;
     }
