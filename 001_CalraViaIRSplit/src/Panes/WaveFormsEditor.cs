@@ -823,7 +823,7 @@ namespace CalraVia.IRSplit.Panes
                 }
                 else
                 {
-                    MsgBox.ShowWarning(Resx.Texts.msgFwDatabaseDownloadCannotStart);
+                    MsgBox.ShowWarning(Resx.Texts.msgWavePlayBackCannotStart);
                 }
             }
         }

@@ -116,7 +116,13 @@ namespace CalraVia.IRSplit.Wizard.Controllers
             if (_CurrentStep == m_msgStep)
                 return m_msgStep.IsLastStep;
             if (_CurrentStep == m_step2)
+            {
+                // As in the live capture wizard, Finish stays disabled while the search tags are
+                // incomplete, because Finish reads them.
+                try { (m_step2 as SetWaveSearchTagsStep)?.GetSearchTags(); }
+                catch (Exception) { return false; }
                 return true;
+            }
             return false;
         }
 

@@ -58,6 +58,8 @@ namespace CalraVia.IRSplit.Wizard.Controllers
             {
                 m_step4 = new SetWaveDescriptionStep();
             }
+            // Finish depends on the last step's content, so its changes re-query the buttons.
+            m_step4.UIStateChanged += (sender, e) => _UpdateButtons();
 
             AppSettings s = Singleton<AppSettings>.Instance;
             // The port comes from a different setting depending on the capture source, and it is
