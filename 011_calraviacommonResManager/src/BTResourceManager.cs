@@ -34,8 +34,9 @@ namespace calravia.common.ResManager
         public bool Contains(string key)
         {
             // Calls the base lookup directly so a missing key yields null instead of the derived
-            // classes' NOSTRING placeholder.
-            string resString = base.GetString(key);
+            // classes' NOSTRING placeholder (the culture overload, as GetString(key) dispatches
+            // to the derived override).
+            string resString = base.GetString(key, null);
             return !(resString == null);
         }
 

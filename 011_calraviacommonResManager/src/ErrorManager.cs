@@ -169,8 +169,8 @@ namespace calravia.common.ResManager
 
             BTResourceManager RM = RM1;
 
-            // RM2 is preferred whenever it contains the key, even if RM1 has it too.
-            if(RM2 != null && RM2.Contains(errorEnumString))
+            // RM2 (the default dictionary) is used only when RM1 lacks the key.
+            if(RM2 != null && !RM1.Contains(errorEnumString))
             {
                 RM = RM2; 
             }

@@ -225,7 +225,7 @@ namespace calravia.common.ResManager
             }
             #endregion
 
-            _currentLanguage = iniLang;
+            _currentLanguage = _defaultLanguage;
             // The default language uses the embedded resources when they are given; every other
             // case tries the satellite assembly.
             if (iniLang != _defaultLanguage || string.IsNullOrEmpty(embeddedResourceName))

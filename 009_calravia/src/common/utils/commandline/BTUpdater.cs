@@ -206,11 +206,11 @@ namespace calravia.common.utils.commandline
                         {
                             if (stopWhenServerResourceFirmwareDirHasNotOneFile)
                             {
-                                throw new BTException((int)ErrorCodes.BTUpdaterExpectedOneFile, fromDirTreePath, typeof(ErrorCodes));
+                                throw new BTException((int)ErrorCodes.BTUpdaterExpectedOneFile, subDir, typeof(ErrorCodes));
                             }
                             else
                             {
-                                ContextCommon.consoleTrace.error("Expected one file into " + fromDirTreePath);
+                                ContextCommon.consoleTrace.error("Expected one file into " + subDir);
                             }
                         }
                         result |= checkAndUpdateAllFilesFromADir(filelist, toSubDirPath, alsoRunRegsvrForUpdate, stopWhenServerResourceFirmwareDirHasNotOneFile);
