@@ -31,7 +31,7 @@ namespace CalraVia.IRSplit.Common.Extensions
             return (int) nTimeStampMicroSeconds;            
         }
 
-        public static TimeSpan FromMicroseconds(int nMicroSeconds)
+        public static TimeSpan FromMicroseconds(this int nMicroSeconds)
         {
             // Widening to long before multiplying keeps Int32.MaxValue microseconds from
             // overflowing.

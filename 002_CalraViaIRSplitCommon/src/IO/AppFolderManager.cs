@@ -122,7 +122,7 @@ namespace CalraVia.IRSplit.Common.IO
         private static string _GetDefaultExeConfigPath(ConfigurationUserLevel userLevel)
         {
             string configPath;
-            Configuration config;
+            System.Configuration.Configuration config;
             try
             {
                 // A ConfigurationException derived exception raised when the details of the configuration settings are incomplete.

@@ -1,0 +1,34 @@
+using System;
+
+namespace CalraVia.IRSplit.Common
+{
+    /// <summary>
+    /// Closed interval [LowerBound, UpperBound]: both ends belong to the range.
+    /// </summary>
+    public class Range<T> where T : IComparable<T>
+    {
+        public Range(T lowerBound, T upperBound)
+        {
+            m_lowerBound = lowerBound;
+            m_upperBound = upperBound;
+        }
+
+        public T LowerBound
+        {
+            get { return m_lowerBound; }
+        }
+
+        public T UpperBound
+        {
+            get { return m_upperBound; }
+        }
+
+        public bool Contains(T value)
+        {
+            return value.CompareTo(m_lowerBound) >= 0 && value.CompareTo(m_upperBound) <= 0;
+        }
+
+        readonly T m_lowerBound;
+        readonly T m_upperBound;
+    }
+}
