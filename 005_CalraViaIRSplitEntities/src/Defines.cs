@@ -77,4 +77,16 @@ namespace CalraVia.IRSplit.Entities
 		Mode = 4,
 		Power = 5
 	}
+
+	public enum ePowerState : int
+	{
+		Off = 0,
+		On = 1
+	}
+
+	public enum eSwingStatus : int
+	{
+		Off = 0,
+		On = 1
+	}
 }

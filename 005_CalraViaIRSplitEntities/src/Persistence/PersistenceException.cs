@@ -2,6 +2,7 @@ using System;
 
 namespace CalraVia.IRSplit.Entities.Persistence
 {
+#if DUPLICATE_ENUM // ePersistenceExceptionType is built from ePersistenceExceptionType.cs
 	#region Public Types
 
 	/// <summary>
@@ -19,6 +20,7 @@ namespace CalraVia.IRSplit.Entities.Persistence
 	}
 
 	#endregion Public Types
+#endif
 
 	#region PersistenceException
 

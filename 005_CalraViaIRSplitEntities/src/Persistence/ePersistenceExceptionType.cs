@@ -9,6 +9,11 @@ namespace CalraVia.IRSplit.Entities.Persistence
 		TableKeysExcpetion,
 		BrandNotFound,
 		ModelNotFound,
-		WaveFormNotFound
+		WaveFormNotFound,
+		PersistenceError,
+		UniqueKeyViolation,
+		UniqueViolation,
+		ModelAlreadyExist,
+		Unknown
 	}
 }
