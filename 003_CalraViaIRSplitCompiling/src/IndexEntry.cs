@@ -20,9 +20,9 @@ namespace CalraVia.IRSplit.Compiling
 
             WaveForm wf = wfChunk.Source;
             SearchTags tags = wf.SearchTags;
-            Tag modeTag = tags.GetTag(eTagTypeId.ConditioningType);
+            Tag modeTag = tags.GetTag(eTagTypeId.Mode);
             Tag ensTag = tags.GetTag(eTagTypeId.Temperature);
-            Tag fanTag = tags.GetTag(eTagTypeId.Fan);
+            Tag fanTag = tags.GetTag(eTagTypeId.FanSpeed);
             Tag leftRightWSwingTag = tags.GetTag(eTagTypeId.Swing);
 
             EnumTagValue modeValue = modeTag.Value as EnumTagValue;
