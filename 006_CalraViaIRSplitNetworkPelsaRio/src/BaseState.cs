@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Nit.Pelsario.Comm.Command;
-using Nit.Pelsario.Comm.Core.Core;
+using static Nit.Pelsario.Comm.Core.Core;
 using CalraVia.IRSplit.Common.Diagnostics;
 
 namespace CalraVia.IRSplit.Network.PelsaRio

@@ -1,4 +1,3 @@
-using BTLog.BTLogger;
 using Nit.Pelsario.Comm.Command;
 using Nit.Pelsario.Comm.Core;
 

@@ -1,6 +1,6 @@
 using System;
 using Nit.Pelsario.Comm.Command;
-using Nit.Pelsario.Comm.Core.Core;
+using static Nit.Pelsario.Comm.Core.Core;
 
 namespace CalraVia.IRSplit.Network.PelsaRio.DeviceInfoRequestStates
 {

@@ -1,5 +1,5 @@
 using Nit.Pelsario.Comm.Command;
-using Nit.Pelsario.Comm.Core.Core;
+using static Nit.Pelsario.Comm.Core.Core;
 
 namespace CalraVia.IRSplit.Network.PelsaRio.EnterFwUpdateModeStates
 {

@@ -92,7 +92,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
             return _AreEquals(firstMessageBytes, secondMessageBytes);
         }
 
-        public static bool IsAckMessage(IMessage message)
+        public static bool IsAckMessage(this IMessage message)
         {
             return AreEquals(message, ms_ackMessage);
         }
@@ -120,7 +120,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
             return true;
         }
 
-        public static bool IsValidObjectModelReplyMessage(IMessage message)
+        public static bool IsValidObjectModelReplyMessage(this IMessage message)
         {
             Check.ValidateNotNullPrecondition(message);
             IMessage referenceMessage = ms_objectModelReplyMessage;
@@ -267,7 +267,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
         /// <summary>
         /// Reference check against the single instance, as every member of the null message throws.
         /// </summary>
-        public static bool IsNullMessage(IMessage message)
+        public static bool IsNullMessage(this IMessage message)
         {
             return message == NullMessage.Instance;
         }

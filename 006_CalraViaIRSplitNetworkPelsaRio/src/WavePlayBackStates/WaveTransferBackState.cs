@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Nit.Pelsario.Comm.Command;
-using Nit.Pelsario.Comm.Core.Core;
+using static Nit.Pelsario.Comm.Core.Core;
 using CalraVia.IRSplit.Common.Extensions;
 
 namespace CalraVia.IRSplit.Network.PelsaRio.WavePlayBackStates

@@ -32,7 +32,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.WaveUploadStates
     {
       get
       {
-        return (int)eWaveUploadPhase.WaveCapture;
+        return (int)eWaveFormUploadPhase.StartWaveCapture;
       }
     }
   }

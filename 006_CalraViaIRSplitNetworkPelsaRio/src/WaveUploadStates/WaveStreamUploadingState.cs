@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using Nit.Pelsario.Comm.Command;
-using BTLog.BTLogger;
-using Nit.Pelsario.Comm.Core.NetworkDiscovery;
 using CalraVia.IRSplit.Network.PelsaRio.Messages;
 using System.Diagnostics;
 
