@@ -311,7 +311,7 @@ namespace CalraVia.IRSplit
     private String _GetLayoutFilePath()
     {
       // Each user gets their own file, under the local user application folder.
-      String path = AppFolderManager.GetFolder(eAppFolderType.localUserApp);
+      String path = AppFolderManager.GetFolder(eAppFolderType.UserSettings);
 
       return Path.Combine(path, k_layoutFileName);
     }

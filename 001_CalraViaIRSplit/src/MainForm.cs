@@ -199,7 +199,7 @@ namespace CalraVia.IRSplit
 
                     eProjectMode result;
 
-                    if (m_currentProject.Type == eProjectType.AdvancedFromDatabase)
+                    if (m_currentProject.Type == eProjectType.Database)
                     {
                         if (m_currentProject.UseScenarios == false)
                         {
@@ -1353,7 +1353,7 @@ namespace CalraVia.IRSplit
                 Project project = m_context.CurrentProject;
 
                 // Check if we have selected project made from database.
-                if (project.Type == eProjectType.AdvancedFromDatabase)
+                if (project.Type == eProjectType.Database)
                 {
                     // Defaults to NullModel, so selecting a brand or other non-model entity still
                     // makes a valid project.
@@ -1847,7 +1847,7 @@ namespace CalraVia.IRSplit
             // Check if we are not in database mode.
             if (!m_context.DatabaseMode)
             {
-                var errors = e.Value.Where(error => error.Level == eErrorLevel.Error);
+                var errors = e.Value.Where(error => error.Level == eErrorLevel.Critical);
                 if (errors.Count() > 0)
                 {
                     // There are error/s in the project.

@@ -109,7 +109,7 @@ namespace CalraVia.IRSplit.Globalization
                 case eModeId.Dry:
                     result = EntitiesTexts.literalModeDry;
                     break;
-                case eModeId.Auto:
+                case eModeId.Automatic:
                     result = EntitiesTexts.literalModeAutomatic;
                     break;
                 default:

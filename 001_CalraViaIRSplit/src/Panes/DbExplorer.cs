@@ -195,13 +195,13 @@ namespace CalraVia.IRSplit.Panes
         {
             treeViewEx1.Nodes.Clear();
             this.m_dbNodeMap.Clear();
-            DatabasePolicy dbPolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.DatabasePolicy);
+            DatabasePolicy dbPolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.Database);
 
             // Root nodes follow the enum's declared order.
             foreach (eDatabaseType databaseType in Enum.GetValues(typeof(eDatabaseType)))
             {
-                // NONE type is used to indicate a null or empty db
-                if (databaseType == eDatabaseType.None)
+                // All is the union of the databases, not a database of its own
+                if (databaseType == eDatabaseType.All)
                     continue;
                 // If the user cannot view a particular database, skip it
                 if (!dbPolicy.CanViewDatabase(databaseType))
@@ -242,14 +242,14 @@ namespace CalraVia.IRSplit.Panes
         {
             switch (databaseType)
             {
-                case eDatabaseType.CalraViaPublicRemoteDatabase:
+                case eDatabaseType.CalraViaPublic:
                     return Resx.Texts.txtCalraViaPublicDatabase;
-                case eDatabaseType.InstallerPersonalRemoteDatabase:
+                case eDatabaseType.InstallerPersonal:
                     return Resx.Texts.txtInstallerPersonalDatabase;
-                case eDatabaseType.CalraViaPersonalRemoteDatabase:
+                case eDatabaseType.CalraViaPersonal:
                     return Resx.Texts.txtCalraViaPersonalDatabase;
                 default:
-                    // None and any unmapped type throw. _PopulateTreeView skips None for this
+                    // All and any unmapped type throw. _PopulateTreeView skips All for this
                     // reason.
                     throw new ArgumentOutOfRangeException("databaseType");
             }
@@ -345,10 +345,10 @@ namespace CalraVia.IRSplit.Panes
             {
                 // Remove personal installer database node
                 int i = 0;
-                foreach (TreeNode dbNode in this.treeViewEx1.Nodes)
+                foreach (TreeNode dbNode in this.treeViewEx1.Nodes.Cast<TreeNode>().ToList())
                 {
                     eDatabaseType databaseType = (eDatabaseType)dbNode.Tag;
-                    if (databaseType == eDatabaseType.InstallerPersonalRemoteDatabase)
+                    if (databaseType == eDatabaseType.InstallerPersonal)
                     {
                         // i is the node's position before removal.
                         this.m_removedNodeIndex = i;
@@ -373,7 +373,7 @@ namespace CalraVia.IRSplit.Panes
             // 
             // PROJECT MODE
             // 
-            if (this.m_context.CurrentProject.Type == eProjectType.IRSplitProject)
+            if (this.m_context.CurrentProject.Type == eProjectType.Database)
             {
                 this.m_ownerPane.ShowPaneContent();
                 if (!this.m_context.CurrentModel.IsNull)
@@ -403,8 +403,8 @@ namespace CalraVia.IRSplit.Panes
         private void _Handle_EntityRepository_EntityChanged(object sender, EventArgs<Entity> e)
         {
             Entity entity = e.Value;
-            // Products have no nodes in this tree.
-            if (entity.EntityType == eEntityType.Product)
+            // Waves have no nodes in this tree.
+            if (entity.EntityType == eEntityType.WaveForm)
                 return;
 
             TreeNode node = this._FindNode(e.Value.GUID.ToString());
@@ -455,8 +455,8 @@ namespace CalraVia.IRSplit.Panes
 
         private void _Handle_ContextMenuStrip1_Opening(object sender, CancelEventArgs e)
         {
-            // If in read only mode, cancel the context menu
-            if (this.m_readOnly)
+            // If in read only mode, or with no node to act on, cancel the context menu
+            if (this.m_readOnly || treeViewEx1.SelectedNode == null)
             {
                 // The Delete key is blocked the same way in read-only mode.
                 e.Cancel = true;
@@ -478,7 +478,7 @@ namespace CalraVia.IRSplit.Panes
             mnuSeparator1.Visible = false;
 
             eDatabaseType databaseType = this.CurrentDatabaseType;
-            DatabasePolicy dbPolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.DatabasePolicy);
+            DatabasePolicy dbPolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.Database);
 
             // If the selected node represents a database and not brand nor model
             if (treeViewEx1.SelectedNode.Tag == null)
@@ -600,7 +600,7 @@ namespace CalraVia.IRSplit.Panes
             // The database type comes from the tree selection, while the model comes from the
             // context.
             eExportModelResult exportResult = DatabaseTasks.ExportModel(this.m_context.CurrentModel, this.CurrentDatabaseType);
-            if (exportResult == eExportModelResult.Successful)
+            if (exportResult == eExportModelResult.Ok)
             {
                 MsgBox.ShowInfo(Resx.Texts.msgModelExportedSuccessfully);
             }
@@ -609,6 +609,9 @@ namespace CalraVia.IRSplit.Panes
         private void _Handle_BtnImport_Click(object sender, EventArgs e)
         {
             string path;
+            // The model is imported into the database of the selected node, so one must be selected.
+            if (treeViewEx1.SelectedNode == null)
+                return;
 
             using (var fileDlg = new OpenFileDialog())
             {

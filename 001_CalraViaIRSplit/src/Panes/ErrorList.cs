@@ -249,11 +249,11 @@ namespace CalraVia.IRSplit.Panes
         {
           // Errors are listed before warnings. An entry with any other level appears in neither
           // loop, yet is still passed to listeners.
-          foreach (Error error in validator.ErrorList.Where(e => e.Level == eErrorLevel.eError))
+          foreach (Error error in validator.ErrorList.Where(e => e.Level == eErrorLevel.Critical))
           {
             _AddErrorToGrid(error);
           }
-          foreach (Error warning in validator.ErrorList.Where(e => e.Level == eErrorLevel.eWarning))
+          foreach (Error warning in validator.ErrorList.Where(e => e.Level == eErrorLevel.Warning))
           {
             _AddErrorToGrid(warning);
           }
@@ -274,7 +274,7 @@ namespace CalraVia.IRSplit.Panes
 
     private Image _GetErrorImage(eErrorLevel level)
     {
-      if (level == eErrorLevel.eError)
+      if (level == eErrorLevel.Critical)
       {
         return Imgs.error_16x16;
       }

@@ -91,7 +91,7 @@ namespace CalraVia.IRSplit.Panes {
                         var modeCap = (ModeCapability)row.Tag;
                         if (modeCap.TemperatureSetpointAvailable && (!m_canModifyModeCaps)) {
                             cell.Style.ForeColor = DataGridViewEx.ReadOnlyCellForeColor;
-                            cell.Style.SelectionForeColor = DataGridViewEx.ReadOnlyCellBackColor;
+                            cell.Style.SelectionForeColor = DataGridViewEx.ReadOnlyCellForeColor;
                         }
                     }
                 } else {
@@ -142,7 +142,7 @@ namespace CalraVia.IRSplit.Panes {
             colunn.ValueMember = "Value";
             colunn.DisplayMember = "Description";
 
-            var tagType = (NumericTagType)Singleton<TagTypeRepository>.Instance[eTagTypeId.SetPoint];
+            var tagType = (NumericTagType)Singleton<TagTypeRepository>.Instance[eTagTypeId.Temperature];
 
             // One whole-degree item per step from MinValue to MaxValue inclusive, e.g. 16 to 30
             // gives 15 items.
@@ -460,7 +460,7 @@ namespace CalraVia.IRSplit.Panes {
                     break;
                 case eColumn.FanSlowAvailable:
                     if (!e.NewValue) {
-                        fanSpeeds.Remove(eFanSpeed.Slow);
+                        fanSpeeds.Remove(eFanSpeed.Low);
                     }
 
                     break;

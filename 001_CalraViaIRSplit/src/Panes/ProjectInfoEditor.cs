@@ -107,7 +107,7 @@ namespace CalraVia.IRSplit.Panes
                     m_radioButtonsChangedEventEnabled = true;
 
                     // Brand and model can be edited only when the project type is Unknown.
-                    if (m_context.CurrentProject.Type == eProjectType.Unknown)
+                    if (m_context.CurrentProject.Type == eProjectType.Standalone)
                     {
                         txtBrand.ReadOnly = false;
                         txtModel.ReadOnly = false;

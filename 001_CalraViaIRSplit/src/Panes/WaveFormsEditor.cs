@@ -344,7 +344,7 @@ namespace CalraVia.IRSplit.Panes
             {
                 switch (tag.Type.Id)
                 {
-                    case eTagTypeId.OnOff:
+                    case eTagTypeId.Power:
                         isOn = true;
                         cellValues[(int)eColumn.Power] = tag.Value.ToString();
                         break;
@@ -354,7 +354,7 @@ namespace CalraVia.IRSplit.Panes
                     case eTagTypeId.Mode:
                         cellValues[(int)eColumn.Mode] = tag.Value.ToString();
                         break;
-                    case eTagTypeId.AirThrowPosition:
+                    case eTagTypeId.Swing:
                         cellValues[(int)eColumn.Swing] = tag.Value.ToString();
                         break;
                     case eTagTypeId.Temperature:
@@ -376,7 +376,7 @@ namespace CalraVia.IRSplit.Panes
                 // stays null.
                 if (!isOn)
                 {
-                    enumTagVal = (EnumTagValue)TagTypeRepository.Instance[eTagTypeId.OnOff].CreateValue((int)eOnOff.On);
+                    enumTagVal = (EnumTagValue)TagTypeRepository.Instance[eTagTypeId.Power].CreateValue((int)ePowerState.On);
                     cellValues[(int)eColumn.Power] = enumTagVal.ToString();
                 }
                 else
@@ -453,7 +453,7 @@ namespace CalraVia.IRSplit.Panes
             {   // Project mode
                 // Depends on the project type. _UpdateControls instead uses ProjectMode to decide
                 // about capture.
-                canDelete = (m_context.CurrentProject.Type == eProjectType.Base);
+                canDelete = (m_context.CurrentProject.Type == eProjectType.Standalone);
             }
             return canDelete;
         }
@@ -676,7 +676,7 @@ namespace CalraVia.IRSplit.Panes
                 
                 _ShowHideSelectionColumn(m_context.CurrentProject.UseScenarios);
 
-                if (m_context.CurrentProject.Type == eProjectType.Base)
+                if (m_context.CurrentProject.Type == eProjectType.Standalone)
                 {
                     dataGridView1.Columns[(int)eColumn.Description].ReadOnly = false;
                     _ShowHideSearchTagColumns(false);

@@ -32,7 +32,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
 
             // The step type is fixed here by the model type; later casts of m_step2 rely on the
             // model type not changing.
-            if (model.Type == eModelType.Search)
+            if (model.Type == eModelType.Database)
                 m_step2 = new SetWaveSearchTagsStep(model);
             else
                 m_step2 = new SetWaveDescriptionStep();
@@ -71,7 +71,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
             if (sender == m_step1)
             {
                 var file = new FileInfo(m_step1.FileName);
-                if (m_model.Type == eModelType.Search)
+                if (m_model.Type == eModelType.Database)
                     ((SetWaveSearchTagsStep) m_step2).WaveDescription = file.Name;
                 else
                     ((SetWaveDescriptionStep)m_step2).WaveDescription = file.Name;
@@ -167,7 +167,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
 
             WaveForm waveForm;
             // create wave form
-            if (m_model.Type == eModelType.Search)
+            if (m_model.Type == eModelType.Database)
             {
                 var step = ((SetWaveSearchTagsStep)m_step2);
                 waveForm = m_model.CreateNewWaveForm(Singleton<AppSettings>.Instance.DefaultCarrierFrequency, wfs, step.GetSearchTags());

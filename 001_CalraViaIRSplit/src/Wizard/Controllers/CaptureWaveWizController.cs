@@ -45,7 +45,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
 
             // Normal models pick a step by the brand's database type; every other model type only
             // takes a description.
-            if (model.Type == eModelType.Normal)
+            if (model.Type == eModelType.Database)
             {
                 var m = (Model)model;
 
@@ -64,7 +64,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
             AppSettings s = Singleton<AppSettings>.Instance;
             // The port comes from a different setting depending on the capture source, and it is
             // read once here for the whole wizard run.
-            if (s.WaveCaptureSource == eWaveCaptureSource.Pelsario1200)
+            if (s.WaveCaptureSource == eWaveCaptureSource.Pelsario)
                 m_comPortName = s.PelsarioPortName;
             else
                 m_comPortName = s.WaveCapturePortName;
