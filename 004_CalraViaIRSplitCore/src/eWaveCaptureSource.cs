@@ -7,6 +7,8 @@ namespace CalraVia.IRSplit.Core
     {
         File,
         SerialPort,
-        Pelsario
+        Pelsario,
+        // No source chosen; the multi capture refuses to start with it.
+        None
     }
 }

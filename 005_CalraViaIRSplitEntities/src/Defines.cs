@@ -32,7 +32,12 @@ namespace CalraVia.IRSplit.Entities
 		CalraViaPublic = 1,
 		InstallerPersonal = 2,
 		CalraViaPersonal = 4,
-		All = 7
+		All = 7,
+		// Brand kinds with a lighter view in the program (no mode capabilities, no search tags,
+		// description-only capture); outside All, so no policy shows them as a database.
+		DataWedgeOnly = 8,
+		Series2 = 16,
+		MultipleTags = 32
 	}
 
 	public enum eEntityType
