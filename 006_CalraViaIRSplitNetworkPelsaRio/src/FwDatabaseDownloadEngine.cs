@@ -108,18 +108,17 @@ namespace CalraVia.IRSplit.Network.PelsaRio
           break;
 
         case eFwDatabaseDownloadPhase.FwDatabaseBlockTransfer:
-          // Sub-phase starts at 1, so the first block counts as message 6 of the total.
-          numOfMessagesToSend = 5 + CurrentState.OperationSubPhase;
+          // Sub-phase starts at 1, so the first block counts as message 5 of the total.
+          numOfMessagesToSend = 4 + CurrentState.OperationSubPhase;
           break;
             
         case eFwDatabaseDownloadPhase.EndCfgEx8:
-          // The two closing phases count from the end, so the ratio stays below 1 until the
-          // terminal state, which returns 1.
-          numOfMessagesToSend = m_totalNumOfMessagesToSend - 2;
+          // The two closing phases count from the end, so the last message sent reports 1.
+          numOfMessagesToSend = m_totalNumOfMessagesToSend - 1;
           break;
 
         case eFwDatabaseDownloadPhase.EndCfg:
-          numOfMessagesToSend = m_totalNumOfMessagesToSend - 1;
+          numOfMessagesToSend = m_totalNumOfMessagesToSend;
           break;
       }
 
