@@ -48,7 +48,7 @@ namespace CalraVia.IRSplit.UI.Common
 		/// A resized <see cref="System.Drawing.Image"/> generated from the input <see cref="System.Drawing.Icon"/>.
 		/// If the input <see cref="System.Drawing.Icon"/> is null, then it returns null.
 		/// </returns>
-		public static Image ConvertIconToImage(Icon icon, Size size)
+		public static Image ConvertIconToImage(this Icon icon, Size size)
 		{
 			// The null check runs before anything else, so the null branch below is reached only
 			// if this precondition does not throw.

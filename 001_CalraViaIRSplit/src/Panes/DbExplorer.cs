@@ -14,6 +14,7 @@ using CalraVia.IRSplit.Dialogs;
 using CalraVia.IRSplit.UI.Common;
 using CalraVia.IRSplit.UI.Common.Controls;
 using CalraVia.IRSplit.UI.Common.Forms;
+using CalraVia.IRSplit.UI.Common.Tools;
 using CalraVia.IRSplit.Common.Diagnostics;
 using CalraVia.IRSplit.Entities;
 

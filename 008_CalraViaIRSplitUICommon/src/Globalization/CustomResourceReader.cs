@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Resources;
 
-using CalraVia.Core.Cryptography;
 using CalraVia.IRSplit.Common.Patterns;
 
 namespace CalraVia.IRSplit.UI.Common.Globalization

@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
-using CalraVia.Core.Resources;
-using CalraVia.Core.Log;
+using calravia.common.ResManager;
 using CalraVia.IRSplit.Common.Patterns;
 using System.Windows.Forms;
-using CalraVia.IRSplit.Common.Log;
 
 namespace CalraVia.IRSplit.UI.Common.Globalization
 {
