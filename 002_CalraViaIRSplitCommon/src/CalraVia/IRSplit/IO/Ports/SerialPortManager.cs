@@ -105,8 +105,8 @@ namespace CalraVia.IRSplit.IO.Ports
         /// </summary>
         private static int _SortComPortAscending(string strPort_A, string strPort_B)
         {
-            int valueA = int.Parse(strPort_A.Substring(3));
-            int valueB = int.Parse(strPort_B.Substring(3));
+            int valueA = int.Parse(strPort_A.Substring(strPort_A.TrimEnd("0123456789".ToCharArray()).Length));
+            int valueB = int.Parse(strPort_B.Substring(strPort_B.TrimEnd("0123456789".ToCharArray()).Length));
 
             return (valueA - valueB);
         }
