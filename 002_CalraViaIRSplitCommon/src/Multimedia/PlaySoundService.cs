@@ -30,6 +30,16 @@ namespace CalraVia.IRSplit.Common.Multimedia
         {
             var wavBytes = (byte[])wavStream;
 
+            // winmm exists only on Windows; elsewhere (Mono) SoundPlayer plays the same WAV image.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                using (var player = new System.Media.SoundPlayer(new System.IO.MemoryStream(wavBytes)))
+                {
+                    player.PlaySync();
+                }
+                return;
+            }
+
             // The sound is handed over as a memory image, so the bytes are copied to unmanaged
             // memory that the native call can read.
             IntPtr wavIntPtr = Marshal.AllocHGlobal(wavBytes.Length);
@@ -49,6 +59,7 @@ namespace CalraVia.IRSplit.Common.Multimedia
 
         public static void PlayAsync(byte[] wavStream)
         {
+            new System.Threading.Thread(_PlaySound) { IsBackground = true }.Start(wavStream);
         }
 
         #endregion public
