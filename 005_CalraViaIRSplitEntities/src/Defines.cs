@@ -37,7 +37,9 @@ namespace CalraVia.IRSplit.Entities
 		// description-only capture); outside All, so no policy shows them as a database.
 		DataWedgeOnly = 8,
 		Series2 = 16,
-		MultipleTags = 32
+		MultipleTags = 32,
+		// Brands kept only for a while: the model validator skips their models.
+		Temporary = 64
 	}
 
 	public enum eEntityType

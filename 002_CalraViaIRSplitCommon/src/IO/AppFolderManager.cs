@@ -115,6 +115,10 @@ namespace CalraVia.IRSplit.Common.IO
                 folder = new Folder(eAppFolderType.UserSettings, _GetDefaultExeConfigPath(ConfigurationUserLevel.PerUserRoamingAndLocal), eAppFolderAttribute.Permanent);
                 ms_foldersMap.Add(folder.FolderType, folder);
 
+                // --- the application data folder itself (app.ini)
+                folder = new Folder(eAppFolderType.ApplicationData, ms_appDataFolder, eAppFolderAttribute.Permanent);
+                ms_foldersMap.Add(folder.FolderType, folder);
+
                 ms_initialized = true;
             }
         }

@@ -26,6 +26,7 @@ namespace CalraVia.IRSplit.Common.IO
         FileVault       = 32768,
         MessagesFolder = 65536,
         UserSettings = 131072,
+        ApplicationData = 262144,
     }
 
     /// <summary>
