@@ -109,10 +109,11 @@ namespace DevComponents.DotNetBar
 
         internal override Double _GetSize(Boolean width)
         {
-            // Along the orientation the sizes add up, across it the largest counts.
+            // Along the orientation the sizes add up, across it the largest counts. Hidden
+            // documents count too: their room goes to their visible neighbours in this container.
             Boolean alongAxis = (width == (m_orientation == eOrientation.Horizontal));
             Double size = 0;
-            foreach (DocumentBaseContainer document in _GetVisible())
+            foreach (DocumentBaseContainer document in m_documents)
             {
                 Double documentSize = document._GetSize(width);
                 size = alongAxis ? size + documentSize : Math.Max(size, documentSize);
@@ -123,9 +124,8 @@ namespace DevComponents.DotNetBar
         internal override void _Resize(Boolean width, Double delta)
         {
             Boolean alongAxis = (width == (m_orientation == eOrientation.Horizontal));
-            List<DocumentBaseContainer> visible = _GetVisible();
             Double total = _GetSize(width);
-            foreach (DocumentBaseContainer document in visible)
+            foreach (DocumentBaseContainer document in m_documents)
             {
                 Double share = (alongAxis && total > 0) ? delta * document._GetSize(width) / total : delta;
                 document._Resize(width, share);
@@ -142,7 +142,11 @@ namespace DevComponents.DotNetBar
 
             Boolean horizontal = (m_orientation == eOrientation.Horizontal);
             Int32 room = (horizontal ? bounds.Width : bounds.Height) - DockSite.k_splitterSize * (visible.Count - 1);
-            Double units = _GetSize(horizontal);
+            Double units = 0;
+            foreach (DocumentBaseContainer document in visible)
+            {
+                units += document._GetSize(horizontal);
+            }
             Double pixelsPerUnit = (units > 0) ? Math.Max(room, 0) / units : 0;
             Int32 position = horizontal ? bounds.Left : bounds.Top;
             Int32 end = horizontal ? bounds.Right : bounds.Bottom;
