@@ -33,6 +33,7 @@ namespace CalraVia.IRSplit.Tests.Entities
             string path = TestDatabase.InjectFresh();
             Brand kept = EntityRepository.Instance.AddBrand("Acme", eDatabaseType.CalraViaPersonal);
             Brand removed = EntityRepository.Instance.AddBrand("Polar", eDatabaseType.CalraViaPersonal);
+            removed.AddModel("P-1");
             kept.Name = "Acme Cooling";
             EntityRepository.Instance.RemoveBrand(removed);
 
