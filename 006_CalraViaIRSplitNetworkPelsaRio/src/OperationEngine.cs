@@ -127,6 +127,12 @@ namespace CalraVia.IRSplit.Network.PelsaRio
       m_tryConnectEngine.Dispose();
       m_tryConnectEngine = null;
 
+      // Stopped during the connect check: the operation has already ended.
+      if (!m_isRunning)
+      {
+        return;
+      }
+
       // A failed connect check ends this operation with the same result, raised synchronously here
       // rather than through the queued path.
       if (e.Value != eOperationResult.Ok)
@@ -406,7 +412,8 @@ namespace CalraVia.IRSplit.Network.PelsaRio
 
         _SetCurrentState(CurrentState.NextState);
 
-        if (!_IsNullMessage(lastMessageToSend))
+        // A terminal state sends its own message.
+        if (CurrentState.Kind != eStateKind.Terminal && !_IsNullMessage(lastMessageToSend))
         {
           m_core.SendMessage(lastMessageToSend);
         }
@@ -589,7 +596,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio
         _DoInitializeOnStarting(operationData);
 
 
-        if (_NeedTryConnectBeforeStartingOperation && created)
+        if (_NeedTryConnectBeforeStartingOperation && (created || !m_core.IsConnected))
         {
           m_tryConnectEngine = new TryConnectEngine();
           m_tryConnectEngine.OperationCompleted += _Handle_TryConnectEngine_OperationCompleted;

@@ -160,5 +160,30 @@ namespace CalraVia.IRSplit.Tests.Device
                 }
             }
         }
+        [Fact]
+        public void AfterAFailedConnectCheck_TheNextStartChecksAgain()
+        {
+            using (var device = PelsaRioDeviceStandIn.Start("--model 0x1C02"))
+            {
+                Assert.Equal(eOperationResult.Error, PelsaRioDeviceStandIn.Run(EnterFwUpdateModeEngine.Instance, device.PortName, null));
+                Assert.Equal(eOperationResult.Error, PelsaRioDeviceStandIn.Run(EnterFwUpdateModeEngine.Instance, device.PortName, null));
+                Assert.Null(device.WaitForLine("GO2FWUPDATE", 500));
+            }
+        }
+
+        [Fact]
+        public void StopOperation_DuringTheConnectCheck_NothingFollowsTheCheck()
+        {
+            using (var device = PelsaRioDeviceStandIn.Start())
+            {
+                var engine = WavePlayBackEngine.Instance;
+                Assert.True(engine.StartOperation(device.PortName, new ushort[] { 1000, 2000 }));
+                engine.StopOperation();
+
+                Assert.NotNull(device.WaitForLine("OBJECTMODEL"));
+                Assert.Null(device.WaitForLine("TRANSFERBACK", 1500));
+                Assert.False(engine.IsRunning);
+            }
+        }
     }
 }
