@@ -84,10 +84,11 @@ namespace CalraVia.IRSplit.Dialogs
             lbMessage.Text = Texts.msgPleaseWaitWhileQueryingDevice;
             try
             {
-                return m_engine.StartOperation(Singleton<AppSettings>.Instance.PelsarioPortName, null);
+                var r = m_engine.StartOperation(Singleton<AppSettings>.Instance.PelsarioPortName, null); Console.Error.WriteLine("DBG start " + r + " " + Singleton<AppSettings>.Instance.PelsarioPortName); return r;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.Error.WriteLine("DBG " + ex);
                 return false;
             }
         }

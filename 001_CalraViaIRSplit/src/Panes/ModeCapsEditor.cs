@@ -324,8 +324,9 @@ namespace CalraVia.IRSplit.Panes {
         }
 
         private void _Handle_DataGridView_CellValueChanged(object sender, DataGridViewCellEventArgs e) {
-            // Negative indexes come from header cells, which have no ModeCapability.
-            if (e.ColumnIndex < 0 || e.RowIndex < 0) {
+            // Negative indexes come from header cells, which have no ModeCapability; a row being
+            // added (Mono raises the event while Rows.Add fills it) has no Tag yet.
+            if (e.ColumnIndex < 0 || e.RowIndex < 0 || dataGridView1.Rows[e.RowIndex].Tag == null) {
                 return;
             }
 
