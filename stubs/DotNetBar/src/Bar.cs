@@ -190,6 +190,15 @@ namespace DevComponents.DotNetBar
             base.SetVisibleCore(value);
         }
 
+        protected override void OnBackColorChanged(EventArgs e)
+        {
+            base.OnBackColorChanged(e);
+            if (m_strip != null)
+            {
+                m_strip.Invalidate();
+            }
+        }
+
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
@@ -221,7 +230,8 @@ namespace DevComponents.DotNetBar
         #region Nested Types
 
         /// <summary>
-        /// Draws the strip's background with the bar's colour scheme when one is given.
+        /// Draws the strip's background with the bar's colour scheme when one is given, else in
+        /// the bar's back colour.
         /// </summary>
         private class _BarRenderer : ToolStripProfessionalRenderer
         {
@@ -235,9 +245,16 @@ namespace DevComponents.DotNetBar
             protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e)
             {
                 ColorScheme scheme = m_bar.ColorScheme;
-                if (scheme.BarBackground.IsEmpty || e.AffectedBounds.Width <= 0 || e.AffectedBounds.Height <= 0)
+                if (e.AffectedBounds.Width <= 0 || e.AffectedBounds.Height <= 0)
                 {
-                    base.OnRenderToolStripBackground(e);
+                    return;
+                }
+                if (scheme.BarBackground.IsEmpty)
+                {
+                    using (Brush brush = new SolidBrush(m_bar.BackColor))
+                    {
+                        e.Graphics.FillRectangle(brush, e.AffectedBounds);
+                    }
                     return;
                 }
                 Color color2 = scheme.BarBackground2.IsEmpty ? scheme.BarBackground : scheme.BarBackground2;
