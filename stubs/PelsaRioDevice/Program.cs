@@ -1,3 +1,4 @@
+// Stand-in for the PelsaRio device (hardware): plays the device on a pseudo-terminal, see Program.cs.
 using System;
 using System.Globalization;
 using System.IO;
