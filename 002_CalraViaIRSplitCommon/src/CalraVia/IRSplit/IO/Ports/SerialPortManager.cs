@@ -265,6 +265,12 @@ namespace CalraVia.IRSplit.IO.Ports
                 Check.ValidatePrecondition(!m_asyncReadPending);
 
                 m_asyncReadPending = true;
+
+                // Mono's SerialPort never raises DataReceived: there a reader thread raises it.
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    new System.Threading.Thread(() => { while (m_asyncReadPending && m_serialPort.IsOpen) { _Handle_SerialPort_DataReceived(this, null); System.Threading.Thread.Sleep(20); } }) { IsBackground = true }.Start();
+                }
             }
         }
 
