@@ -49,6 +49,7 @@ namespace CalraVia.IRSplit.UI.Common.Forms
       Controls.Add( m_btnClose );
       AcceptButton = m_btnClose;
       CancelButton = m_btnClose;
+      ActiveControl = m_btnClose;
     }
 
     public Exception Exception

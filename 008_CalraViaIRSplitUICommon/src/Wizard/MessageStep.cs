@@ -42,15 +42,17 @@ namespace CalraVia.IRSplit.UI.Common.Wizard
       m_lbTitle.Font = new Font( Font.FontFamily, 11F, FontStyle.Bold );
       m_lbTitle.TextAlign = ContentAlignment.MiddleLeft;
 
-      m_picture.Dock = DockStyle.Left;
-      m_picture.Width = 48;
+      Panel pictureHost = new Panel { Dock = DockStyle.Left, Width = 48 };
+      m_picture.Dock = DockStyle.Top;
+      m_picture.Height = 48;
       m_picture.SizeMode = PictureBoxSizeMode.CenterImage;
+      pictureHost.Controls.Add( m_picture );
 
       m_lbMessage.Dock = DockStyle.Fill;
       m_lbMessage.Padding = new Padding( 8 );
 
       Controls.Add( m_lbMessage );
-      Controls.Add( m_picture );
+      Controls.Add( pictureHost );
       Controls.Add( m_lbTitle );
 
       m_timer.Tick += _Handle_Timer_Tick;
