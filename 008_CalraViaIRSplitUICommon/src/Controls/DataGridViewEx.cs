@@ -172,6 +172,7 @@ namespace CalraVia.IRSplit.UI.Common.Controls
     /// </summary>
     public DataGridViewEx()
     {
+      InitializeComponent();
       // Styles are applied at construction, so designer settings applied later can still override
       // them.
       ApplyDefaultStyles();
