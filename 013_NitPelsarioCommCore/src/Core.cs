@@ -35,6 +35,7 @@ namespace Nit.Pelsario.Comm.Core
 
 		const int k_baudRate = 115200;
 		const int k_readTimeout = 50;
+		const int k_closeTimeout = 500;
 
 		readonly object m_sendLocker = new object();
 
@@ -114,9 +115,11 @@ namespace Nit.Pelsario.Comm.Core
 		{
 			m_closing = true;
 			var reader = m_reader;
+			// Bounded: the reading thread may be inside a handler that waits for the caller's lock;
+			// it leaves by itself once it sees the port closed.
 			if (reader != null && reader != Thread.CurrentThread)
 			{
-				reader.Join();
+				reader.Join(k_closeTimeout);
 			}
 			m_reader = null;
 
