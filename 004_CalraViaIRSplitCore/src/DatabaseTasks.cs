@@ -166,6 +166,7 @@ namespace CalraVia.IRSplit.Core
             {
                 //creo l'onda e le aggiungo alla destinazione
                 WaveForm wf = model.CreateNewWaveForm(expWave.CarrierFreq, expWave.Segments, expWave.SearchTags);
+                wf.Description = expWave.Desc;
                 model.AddWaveForm(wf);
             }
             foreach (ExportedModeCapability expModeCap in expModel.ModeCaps)

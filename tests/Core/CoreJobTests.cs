@@ -129,7 +129,7 @@ namespace CalraVia.IRSplit.Tests.Core
         {
             var model = NewModel();
             AddWave(model, PowerOffTags(), 9000, 4500, 560, 560);
-            AddWave(model, Tags(eModeId.Cool, eFanSpeed.Auto, false, 24), 9000, 4500, 1690, 560);
+            AddWave(model, Tags(eModeId.Cool, eFanSpeed.Auto, false, 24), 9000, 4500, 1690, 560).Description = "Cool 24";
             model.ModeCapabilities[eModeId.Cool].HighestTemperature = 28;
 
             string plain = _TempFile(".expmod");
@@ -160,6 +160,7 @@ namespace CalraVia.IRSplit.Tests.Core
                 Assert.Equal(model.Brand.GUID, imported.Brand.GUID);
                 Assert.Equal(model.WaveForms.Select(w => w.OnOffSegments.ToString()), imported.WaveForms.Select(w => w.OnOffSegments.ToString()));
                 Assert.True(model.WaveForms.Select(w => w.SearchTags).SequenceEqual(imported.WaveForms.Select(w => w.SearchTags)));
+                Assert.Equal(new[] { "", "Cool 24" }, imported.WaveForms.Select(w => w.Description));
                 Assert.Equal(28m, imported.ModeCapabilities[eModeId.Cool].HighestTemperature);
                 Assert.False(imported.ModeCapabilities[eModeId.Heat].IsEnabled);
                 model = imported;
