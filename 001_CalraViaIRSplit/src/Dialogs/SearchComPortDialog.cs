@@ -93,11 +93,11 @@ namespace CalraVia.IRSplit.Dialogs
             m_comPort = e.Value ?? String.Empty;
             if (ComPortFound)
             {
-                lbMessage.Text = Texts.msgDeviceFound + " " + m_comPort;
+                lbMessage.Text = String.Format(Texts.msgDeviceFound, m_comPort);
             }
             else
             {
-                lbMessage.Text = Texts.msgDeviceNotFound + " " + String.Join(", ", m_scannedPorts);
+                lbMessage.Text = String.Format(Texts.msgDeviceNotFound, String.Join(", ", m_scannedPorts));
             }
 
             progressBar1.Visible = false;

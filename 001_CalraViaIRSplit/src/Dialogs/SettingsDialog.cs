@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using CalraVia.IRSplit.Common.Patterns;
@@ -20,14 +21,9 @@ namespace CalraVia.IRSplit.Dialogs
             InitializeComponent();
 
             AppSettings settings = Singleton<AppSettings>.Instance;
-            // The port boxes list the ports found and still take a typed name.
-            foreach (string portName in SerialPortManager.GetAvailableComPorts())
-            {
-                cbCapturePort.Items.Add(portName);
-                cbPelsarioPort.Items.Add(portName);
-            }
-            cbCapturePort.Text = settings.WaveCapturePortName;
-            cbPelsarioPort.Text = settings.PelsarioPortName;
+            // The port boxes list the ports found, and the current port even when it is not found.
+            _PopulatePorts(cbCapturePort, settings.WaveCapturePortName);
+            _PopulatePorts(cbPelsarioPort, settings.PelsarioPortName);
 
             foreach (eWaveCaptureSource source in Enum.GetValues(typeof(eWaveCaptureSource)))
             {
@@ -40,6 +36,20 @@ namespace CalraVia.IRSplit.Dialogs
 
         #endregion C'tor
 
+        #region Private methods
+
+        private static void _PopulatePorts(ComboBox comboBox, string currentPortName)
+        {
+            comboBox.Items.AddRange(SerialPortManager.GetAvailableComPorts().ToArray());
+            if (!String.IsNullOrEmpty(currentPortName) && !comboBox.Items.Contains(currentPortName))
+            {
+                comboBox.Items.Add(currentPortName);
+            }
+            comboBox.SelectedItem = currentPortName;
+        }
+
+        #endregion Private methods
+
         #region Properties
 
         /// <summary>
@@ -47,7 +57,7 @@ namespace CalraVia.IRSplit.Dialogs
         /// </summary>
         public string CaptureComPortName
         {
-            get { return cbCapturePort.Text; }
+            get { return (string)cbCapturePort.SelectedItem; }
         }
 
         /// <summary>
@@ -55,7 +65,7 @@ namespace CalraVia.IRSplit.Dialogs
         /// </summary>
         public string PelsarioComPortName
         {
-            get { return cbPelsarioPort.Text; }
+            get { return (string)cbPelsarioPort.SelectedItem; }
         }
 
         /// <summary>
@@ -125,11 +135,13 @@ namespace CalraVia.IRSplit.Dialogs
             // 
             // cbCapturePort
             // 
+            cbCapturePort.DropDownStyle = ComboBoxStyle.DropDownList;
             cbCapturePort.Name = "cbCapturePort";
             _AddRow("Capture device port:", cbCapturePort, 0);
             // 
             // cbPelsarioPort
             // 
+            cbPelsarioPort.DropDownStyle = ComboBoxStyle.DropDownList;
             cbPelsarioPort.Name = "cbPelsarioPort";
             _AddRow("PelsaRio device port:", cbPelsarioPort, 1);
             // 
