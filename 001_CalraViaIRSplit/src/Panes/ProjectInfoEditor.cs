@@ -222,12 +222,20 @@ namespace CalraVia.IRSplit.Panes
 
         private void _Handle_TxtName_Validated(object sender, EventArgs e)
         {
+            // The box can lose the focus after its project is gone (the database view is being
+            // laid out): there is nothing to write then.
+            if (m_context.CurrentProject == null)
+                return;
+
             // The name is stored trimmed; brand and model are stored as typed.
             m_context.CurrentProject.Name = txtName.Text.Trim();
         }
 
         private void _Handle_TxtBrand_Validated(object sender, EventArgs e)
         {
+            if (m_context.CurrentProject == null)
+                return;
+
             // Brand is written back only when the project's model is a StandaloneModel; for any
             // other model the edit stays in the box.
             if (m_context.CurrentProject.Model is StandaloneModel)
@@ -239,6 +247,9 @@ namespace CalraVia.IRSplit.Panes
 
         private void _Handle_TxtModel_Validated(object sender, EventArgs e)
         {
+            if (m_context.CurrentProject == null)
+                return;
+
             // Same rule as brand: only a StandaloneModel receives the edited name.
             if (m_context.CurrentProject.Model is StandaloneModel)
             {
