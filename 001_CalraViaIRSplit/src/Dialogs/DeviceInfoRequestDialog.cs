@@ -84,11 +84,10 @@ namespace CalraVia.IRSplit.Dialogs
             lbMessage.Text = Texts.msgPleaseWaitWhileQueryingDevice;
             try
             {
-                var r = m_engine.StartOperation(Singleton<AppSettings>.Instance.PelsarioPortName, null); Console.Error.WriteLine("DBG start " + r + " " + Singleton<AppSettings>.Instance.PelsarioPortName); return r;
+                return m_engine.StartOperation(Singleton<AppSettings>.Instance.PelsarioPortName, null);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                Console.Error.WriteLine("DBG " + ex);
                 return false;
             }
         }
