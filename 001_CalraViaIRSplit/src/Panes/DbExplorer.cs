@@ -613,6 +613,8 @@ namespace CalraVia.IRSplit.Panes
             // The model is imported into the database of the selected node, so one must be selected.
             if (treeViewEx1.SelectedNode == null)
                 return;
+            // Read before the replaced model is deleted: deleting it removes the selected node.
+            eDatabaseType databaseType = this.CurrentDatabaseType;
 
             using (var fileDlg = new OpenFileDialog())
             {
@@ -639,7 +641,7 @@ namespace CalraVia.IRSplit.Panes
             // Subscribed before the import starts so completion cannot be missed. The handler
             // unsubscribes itself, giving one ImportCompleted per import.
             DatabaseTasks.ImportModelCompleted += _Handle_DatabaseTasks_ImportModelCompleted;
-            DatabaseTasks.ImportModelAsync(exportedModel, this.CurrentDatabaseType);
+            DatabaseTasks.ImportModelAsync(exportedModel, databaseType);
             if (this.ImportStarted != null)
                 this.ImportStarted.Invoke(this, EventArgs.Empty);
         }
