@@ -51,11 +51,12 @@ namespace CalraVia.IRSplit.Tests.Core
                 m_settings.WaveMatchTolerancePerc = 0.25;
                 m_settings.Language = LanguageRepository.Instance.GetLanguage(eLanguageId.Italian);
 
-                UserSettings.Default.Reload();
-                Assert.Equal("/dev/ttyACM0", UserSettings.Default.pelsarioComPort);
-                Assert.Equal("COM4", UserSettings.Default.waveCaptureComPort);
-                Assert.Equal("SerialPort", UserSettings.Default.waveCaptureSource);
-                Assert.Equal(25, UserSettings.Default.percentageWaveMatchTolerance);
+                // A new instance reads what was saved, as the next start of the program does.
+                var saved = new UserSettings();
+                Assert.Equal("/dev/ttyACM0", saved.pelsarioComPort);
+                Assert.Equal("COM4", saved.waveCaptureComPort);
+                Assert.Equal("SerialPort", saved.waveCaptureSource);
+                Assert.Equal(25, saved.percentageWaveMatchTolerance);
                 var ini = new IniFileManager(Path.Combine(AppFolderManager.GetFolder(eAppFolderType.ApplicationData), "app.ini"));
                 Assert.Equal("it", ini.GetString("Localization", "Language"));
                 Assert.Equal("it", Thread.CurrentThread.CurrentUICulture.Name);
