@@ -100,7 +100,7 @@ namespace CalraVia.IRSplit.Common.Configuration
 
             string folder = Path.GetDirectoryName(Path.GetFullPath(m_filePath));
             Directory.CreateDirectory(folder);
-            File.WriteAllLines(m_filePath, lines.ToArray(), Encoding.UTF8);
+            File.WriteAllLines(m_filePath, lines.ToArray(), new UTF8Encoding(false));
         }
     }
 }
