@@ -59,6 +59,8 @@ namespace CalraVia.IRSplit.Tests.Core
                 Assert.Equal(25, saved.percentageWaveMatchTolerance);
                 var ini = new IniFileManager(Path.Combine(AppFolderManager.GetFolder(eAppFolderType.ApplicationData), "app.ini"));
                 Assert.Equal("it", ini.GetString("Localization", "Language"));
+                // The next start reads the language back from app.ini.
+                Assert.Equal(eLanguageId.Italian, ((AppSettings)Activator.CreateInstance(typeof(AppSettings), true)).Language.Id);
                 Assert.Equal("it", Thread.CurrentThread.CurrentUICulture.Name);
             }
             finally
