@@ -28,7 +28,13 @@ namespace CalraVia.IRSplit.Wizard.Steps
             internal TagValueItem(TagValue value)
             {
                 Value = value;
-                m_text = value.IsInvalid ? Texts.txtTemperatureInvalidValue : value.ToString();
+                // Temperatures read as in the waves list: "24 Celsius degrees", or the invalid text.
+                if (value.IsInvalid)
+                    m_text = Texts.txtTemperatureInvalidValue;
+                else if (value.Type.Id == eTagTypeId.Temperature)
+                    m_text = value + " " + Texts.txtCelsiusUnitLabel;
+                else
+                    m_text = value.ToString();
             }
 
             public override string ToString()
