@@ -138,16 +138,15 @@ namespace CalraVia.IRSplit.Panes {
             colunn.Items.Clear();
             // Cells with no value display 0.
             colunn.DefaultCellStyle.NullValue = 0;
-            // Cell values are decimals, matching the ModeCapability temperature properties.
-            colunn.ValueMember = "Value";
-            colunn.DisplayMember = "Description";
+            // Cell values and items are decimals, matching the ModeCapability temperature
+            // properties (Mono's combo cell maps no ValueMember/DisplayMember).
 
             var tagType = (NumericTagType)Singleton<TagTypeRepository>.Instance[eTagTypeId.Temperature];
 
             // One whole-degree item per step from MinValue to MaxValue inclusive, e.g. 16 to 30
             // gives 15 items.
             for (decimal i = tagType.MinValue; i <= tagType.MaxValue; i++) {
-                colunn.Items.Add(new TemperatureItem(i));
+                colunn.Items.Add(i);
             }
         }
 
@@ -390,11 +389,15 @@ namespace CalraVia.IRSplit.Panes {
             var column = (eColumn)e.ColumnIndex;
             switch (column) {
                 case eColumn.HighestTemperature:
-                    var item = (TemperatureItem)e.SelectedItem;
+                    // No item: the vetoed choice was rolled back to an editor that showed none.
+                    if (e.SelectedItem == null) {
+                        return;
+                    }
+                    var value = Convert.ToDecimal(e.SelectedItem);
 
                     // Equal values are rejected too; the high limit must stay strictly above the
                     // low one.
-                    if (item.Value <= modeCap.LowestTemperature) {
+                    if (value <= modeCap.LowestTemperature) {
                         e.Cancel = true;
                         MsgBox.ShowWarning(Texts.msgHighTempMustBeGreaterThanLowTemp);
                         return;
@@ -403,20 +406,23 @@ namespace CalraVia.IRSplit.Panes {
                     // The property is set on a thread-pool thread, not the UI thread. Anything
                     // this triggers on the pane must reach the grid through Invoke, as
                     // _PopulateGrid does.
-                    ThreadPool.QueueUserWorkItem(_SetHighestTemperatureAsync, new object[] { modeCap, item.Value });
+                    ThreadPool.QueueUserWorkItem(_SetHighestTemperatureAsync, new object[] { modeCap, value });
                     break;
                 case eColumn.LowestTemperature:
-                    var item2 = (TemperatureItem)e.SelectedItem;
+                    if (e.SelectedItem == null) {
+                        return;
+                    }
+                    var value2 = Convert.ToDecimal(e.SelectedItem);
 
                     // Equal values are rejected; the low limit must stay strictly below the high
                     // one.
-                    if (item2.Value >= modeCap.HighestTemperature) {
+                    if (value2 >= modeCap.HighestTemperature) {
                         e.Cancel = true;
                         MsgBox.ShowWarning(Texts.msgLowTempMustBeLowerThanHighTemp);
                         return;
                     }
 
-                    ThreadPool.QueueUserWorkItem(_SetLowestTemperatureAsync, new object[] { modeCap, item2.Value });
+                    ThreadPool.QueueUserWorkItem(_SetLowestTemperatureAsync, new object[] { modeCap, value2 });
                     break;
             }
         }
@@ -508,32 +514,6 @@ namespace CalraVia.IRSplit.Panes {
             FanHighAvailable = 9,
             FanSilentAvailable = 10,
             SwingAvailable = 11
-        }
-
-        /// <summary>
-        /// Combo item for a temperature column; Value and Description are bound by name as
-        /// ValueMember and DisplayMember.
-        /// </summary>
-        private class TemperatureItem {
-            private readonly decimal m_value;
-            private readonly string m_desc;
-
-            internal TemperatureItem(decimal value) {
-                m_value = value;
-                // The label drops any fraction: 20.5 would read as "20" followed by the unit
-                // label.
-                m_desc = $"{(int)value} {Texts.txtCelsiusUnitLabel}";
-            }
-
-            public decimal Value {
-                get { return m_value; }
-            }
-
-            public string Description {
-                get {
-                    return m_desc;
-                }
-            }
         }
 
         private IContainer components;
