@@ -1,10 +1,4 @@
-using System;
 using System.Collections.ObjectModel;
-using System.Drawing;
-using System.Windows.Forms;
-using CalraVia.IRSplit.Common;
-using CalraVia.IRSplit.Common.Patterns;
-using CalraVia.IRSplit.Core;
 using CalraVia.IRSplit.Network.PelsaRio;
 using CalraVia.IRSplit.Resx;
 
@@ -12,195 +6,22 @@ namespace CalraVia.IRSplit.Dialogs
 {
     /// <summary>
     /// Downloads the compiled project image to the device on the PelsaRio port and shows the
-    /// progress. StartDownload is called before the dialog is shown; Close is enabled once the
-    /// download has ended. It listens to the shared FwDatabaseDownloadEngine singleton.
+    /// progress. StartDownload is called before the dialog is shown.
     /// </summary>
-    internal class FwDatabaseDownloadDialog : Form
+    internal class FwDatabaseDownloadDialog : OperationProgressDialog
     {
-        #region Private members
-
-        private readonly FwDatabaseDownloadEngine m_engine = FwDatabaseDownloadEngine.Instance;
-
-        #endregion Private members
-
-        #region C'tor
-
         internal FwDatabaseDownloadDialog()
+            : base(FwDatabaseDownloadEngine.Instance, "Download project to device", Texts.txtWaveDownloadInProgress,
+                   Texts.msgFwDatabaseDownloadOk, Texts.msgFwDatabaseDownloadFailed)
         {
-            InitializeComponent();
-
-            // The handle is created now, so the engine's events (raised on other threads) can be
-            // posted to this form even if they arrive before the form is shown.
-            CreateHandle();
-            m_engine.OperationProgress += _Handle_Engine_OperationProgress;
-            m_engine.OperationCompleted += _Handle_Engine_OperationCompleted;
         }
-
-        #endregion C'tor
-
-        #region Event handling
-
-        private void _Handle_Engine_OperationProgress(object sender, OperationProgressEventArgs e)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new Action<object, OperationProgressEventArgs>(_Handle_Engine_OperationProgress), sender, e);
-                return;
-            }
-
-            var progress = (int)(100 * e.CompletionPercentage);
-            progressBar1.Value = progress;
-            lbPercentage.Text = progress + "%";
-        }
-
-        private void _Handle_Engine_OperationCompleted(object sender, EventArgs<eOperationResult> e)
-        {
-            if (InvokeRequired)
-            {
-                // Posted, not sent: the engine raises this event while holding its own lock.
-                BeginInvoke(new Action<object, EventArgs<eOperationResult>>(_Handle_Engine_OperationCompleted), sender, e);
-                return;
-            }
-
-            if (e.Value == eOperationResult.Ok)
-            {
-                progressBar1.Value = 100;
-                lbPercentage.Text = "100%";
-                lbMessage.Text = Texts.msgFwDatabaseDownloadOk;
-            }
-            else
-            {
-                lbMessage.Text = Texts.msgFwDatabaseDownloadFailed + " " + e.Value;
-            }
-
-            btnClose.Enabled = true;
-        }
-
-        private void _Handle_BtnClose_Click(object sender, EventArgs e)
-        {
-            Close();
-        }
-
-        #endregion Event handling
-
-        #region Internal methods
 
         /// <summary>
-        /// Starts the download of the given image on the PelsaRio port. Returns false when it
-        /// cannot start (the port cannot be opened).
+        /// Starts the download of the given image. Returns false when it cannot start.
         /// </summary>
         public bool StartDownload(ReadOnlyCollection<byte> fwDatabase)
         {
-            try
-            {
-                return m_engine.StartOperation(Singleton<AppSettings>.Instance.PelsarioPortName, fwDatabase);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return _StartOperation(fwDatabase);
         }
-
-        #endregion Internal methods
-
-        #region Windows Form Designer generated code
-
-        private Label lbMessage;
-        private ProgressBar progressBar1;
-        private Label lbPercentage;
-        private TableLayoutPanel tableLayoutPanel1;
-        private FlowLayoutPanel flowLayoutPanel1;
-        private Button btnClose;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                // The engine is a singleton that outlives this form.
-                m_engine.OperationProgress -= _Handle_Engine_OperationProgress;
-                m_engine.OperationCompleted -= _Handle_Engine_OperationCompleted;
-            }
-            base.Dispose(disposing);
-        }
-
-        private void InitializeComponent()
-        {
-            lbMessage = new Label();
-            tableLayoutPanel1 = new TableLayoutPanel();
-            progressBar1 = new ProgressBar();
-            lbPercentage = new Label();
-            flowLayoutPanel1 = new FlowLayoutPanel();
-            btnClose = new Button();
-            tableLayoutPanel1.SuspendLayout();
-            flowLayoutPanel1.SuspendLayout();
-            SuspendLayout();
-            // 
-            // lbMessage
-            // 
-            lbMessage.Dock = DockStyle.Fill;
-            lbMessage.Name = "lbMessage";
-            lbMessage.Padding = new Padding(10);
-            lbMessage.Text = Texts.txtWaveDownloadInProgress;
-            // 
-            // tableLayoutPanel1
-            // 
-            tableLayoutPanel1.ColumnCount = 2;
-            tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 50F));
-            tableLayoutPanel1.Controls.Add(progressBar1, 0, 0);
-            tableLayoutPanel1.Controls.Add(lbPercentage, 1, 0);
-            tableLayoutPanel1.Dock = DockStyle.Bottom;
-            tableLayoutPanel1.Height = 30;
-            tableLayoutPanel1.Name = "tableLayoutPanel1";
-            tableLayoutPanel1.RowCount = 1;
-            // 
-            // progressBar1
-            // 
-            progressBar1.Dock = DockStyle.Fill;
-            progressBar1.Name = "progressBar1";
-            // 
-            // lbPercentage
-            // 
-            lbPercentage.Dock = DockStyle.Fill;
-            lbPercentage.Name = "lbPercentage";
-            lbPercentage.Text = "0%";
-            lbPercentage.TextAlign = ContentAlignment.MiddleRight;
-            // 
-            // flowLayoutPanel1
-            // 
-            flowLayoutPanel1.Controls.Add(btnClose);
-            flowLayoutPanel1.Dock = DockStyle.Bottom;
-            flowLayoutPanel1.FlowDirection = FlowDirection.RightToLeft;
-            flowLayoutPanel1.Height = 35;
-            flowLayoutPanel1.Name = "flowLayoutPanel1";
-            // 
-            // btnClose
-            // 
-            btnClose.Enabled = false;
-            btnClose.Name = "btnClose";
-            btnClose.Text = "Close";
-            btnClose.Click += _Handle_BtnClose_Click;
-            // 
-            // FwDatabaseDownloadDialog
-            // 
-            ClientSize = new Size(380, 160);
-            ControlBox = false;
-            Controls.Add(lbMessage);
-            Controls.Add(tableLayoutPanel1);
-            Controls.Add(flowLayoutPanel1);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "FwDatabaseDownloadDialog";
-            ShowIcon = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Download project to device";
-            tableLayoutPanel1.ResumeLayout(false);
-            flowLayoutPanel1.ResumeLayout(false);
-            ResumeLayout(false);
-        }
-
-        #endregion Windows Form Designer generated code
     }
 }

@@ -1,9 +1,3 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-using CalraVia.IRSplit.Common;
-using CalraVia.IRSplit.Common.Patterns;
-using CalraVia.IRSplit.Core;
 using CalraVia.IRSplit.Entities;
 using CalraVia.IRSplit.Network.PelsaRio;
 using CalraVia.IRSplit.Resx;
@@ -12,195 +6,22 @@ namespace CalraVia.IRSplit.Dialogs
 {
     /// <summary>
     /// Sends a wave to the device on the PelsaRio port, which then plays it back, and shows the
-    /// progress. StartPlayBack is called before the dialog is shown; Close is enabled once the
-    /// playback has ended. It listens to the shared WavePlayBackEngine singleton.
+    /// progress. StartPlayBack is called before the dialog is shown.
     /// </summary>
-    internal class WavePlayBackDialog : Form
+    internal class WavePlayBackDialog : OperationProgressDialog
     {
-        #region Private members
-
-        private readonly WavePlayBackEngine m_engine = WavePlayBackEngine.Instance;
-
-        #endregion Private members
-
-        #region C'tor
-
         internal WavePlayBackDialog()
+            : base(WavePlayBackEngine.Instance, "Test command", Texts.msgWavePlayBackInProgress,
+                   Texts.msgWavePlayBackOk, Texts.msgWavePlayBackFailed)
         {
-            InitializeComponent();
-
-            // The handle is created now, so the engine's events (raised on other threads) can be
-            // posted to this form even if they arrive before the form is shown.
-            CreateHandle();
-            m_engine.OperationProgress += _Handle_Engine_OperationProgress;
-            m_engine.OperationCompleted += _Handle_Engine_OperationCompleted;
         }
-
-        #endregion C'tor
-
-        #region Event handling
-
-        private void _Handle_Engine_OperationProgress(object sender, OperationProgressEventArgs e)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new Action<object, OperationProgressEventArgs>(_Handle_Engine_OperationProgress), sender, e);
-                return;
-            }
-
-            var progress = (int)(100 * e.CompletionPercentage);
-            progressBar1.Value = progress;
-            lbPercentage.Text = progress + "%";
-        }
-
-        private void _Handle_Engine_OperationCompleted(object sender, EventArgs<eOperationResult> e)
-        {
-            if (InvokeRequired)
-            {
-                // Posted, not sent: the engine raises this event while holding its own lock.
-                BeginInvoke(new Action<object, EventArgs<eOperationResult>>(_Handle_Engine_OperationCompleted), sender, e);
-                return;
-            }
-
-            if (e.Value == eOperationResult.Ok)
-            {
-                progressBar1.Value = 100;
-                lbPercentage.Text = "100%";
-                lbMessage.Text = Texts.msgWavePlayBackOk;
-            }
-            else
-            {
-                lbMessage.Text = Texts.msgWavePlayBackFailed + " " + e.Value;
-            }
-
-            btnClose.Enabled = true;
-        }
-
-        private void _Handle_BtnClose_Click(object sender, EventArgs e)
-        {
-            Close();
-        }
-
-        #endregion Event handling
-
-        #region Internal methods
 
         /// <summary>
-        /// Starts the playback of the wave's durations on the PelsaRio port. Returns false when it
-        /// cannot start (the port cannot be opened).
+        /// Starts the playback of the wave's durations. Returns false when it cannot start.
         /// </summary>
         public bool StartPlayBack(WaveForm waveForm)
         {
-            try
-            {
-                return m_engine.StartOperation(Singleton<AppSettings>.Instance.PelsarioPortName, waveForm.OnOffSegments.GetDurations());
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return _StartOperation(waveForm.OnOffSegments.GetDurations());
         }
-
-        #endregion Internal methods
-
-        #region Windows Form Designer generated code
-
-        private Label lbMessage;
-        private ProgressBar progressBar1;
-        private Label lbPercentage;
-        private TableLayoutPanel tableLayoutPanel1;
-        private FlowLayoutPanel flowLayoutPanel1;
-        private Button btnClose;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                // The engine is a singleton that outlives this form.
-                m_engine.OperationProgress -= _Handle_Engine_OperationProgress;
-                m_engine.OperationCompleted -= _Handle_Engine_OperationCompleted;
-            }
-            base.Dispose(disposing);
-        }
-
-        private void InitializeComponent()
-        {
-            lbMessage = new Label();
-            tableLayoutPanel1 = new TableLayoutPanel();
-            progressBar1 = new ProgressBar();
-            lbPercentage = new Label();
-            flowLayoutPanel1 = new FlowLayoutPanel();
-            btnClose = new Button();
-            tableLayoutPanel1.SuspendLayout();
-            flowLayoutPanel1.SuspendLayout();
-            SuspendLayout();
-            // 
-            // lbMessage
-            // 
-            lbMessage.Dock = DockStyle.Fill;
-            lbMessage.Name = "lbMessage";
-            lbMessage.Padding = new Padding(10);
-            lbMessage.Text = Texts.msgWavePlayBackInProgress;
-            // 
-            // tableLayoutPanel1
-            // 
-            tableLayoutPanel1.ColumnCount = 2;
-            tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 50F));
-            tableLayoutPanel1.Controls.Add(progressBar1, 0, 0);
-            tableLayoutPanel1.Controls.Add(lbPercentage, 1, 0);
-            tableLayoutPanel1.Dock = DockStyle.Bottom;
-            tableLayoutPanel1.Height = 30;
-            tableLayoutPanel1.Name = "tableLayoutPanel1";
-            tableLayoutPanel1.RowCount = 1;
-            // 
-            // progressBar1
-            // 
-            progressBar1.Dock = DockStyle.Fill;
-            progressBar1.Name = "progressBar1";
-            // 
-            // lbPercentage
-            // 
-            lbPercentage.Dock = DockStyle.Fill;
-            lbPercentage.Name = "lbPercentage";
-            lbPercentage.Text = "0%";
-            lbPercentage.TextAlign = ContentAlignment.MiddleRight;
-            // 
-            // flowLayoutPanel1
-            // 
-            flowLayoutPanel1.Controls.Add(btnClose);
-            flowLayoutPanel1.Dock = DockStyle.Bottom;
-            flowLayoutPanel1.FlowDirection = FlowDirection.RightToLeft;
-            flowLayoutPanel1.Height = 35;
-            flowLayoutPanel1.Name = "flowLayoutPanel1";
-            // 
-            // btnClose
-            // 
-            btnClose.Enabled = false;
-            btnClose.Name = "btnClose";
-            btnClose.Text = "Close";
-            btnClose.Click += _Handle_BtnClose_Click;
-            // 
-            // WavePlayBackDialog
-            // 
-            ClientSize = new Size(380, 160);
-            ControlBox = false;
-            Controls.Add(lbMessage);
-            Controls.Add(tableLayoutPanel1);
-            Controls.Add(flowLayoutPanel1);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "WavePlayBackDialog";
-            ShowIcon = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Test command";
-            tableLayoutPanel1.ResumeLayout(false);
-            flowLayoutPanel1.ResumeLayout(false);
-            ResumeLayout(false);
-        }
-
-        #endregion Windows Form Designer generated code
     }
 }
