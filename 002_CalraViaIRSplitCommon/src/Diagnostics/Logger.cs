@@ -9,7 +9,7 @@ namespace CalraVia.IRSplit.Common.Diagnostics
     /// </summary>
     public static class Logger
     {
-        public static void WriteException(Exception exception, bool isCritical = false)
+        public static void WriteException(Exception exception, bool isCritical)
         {
             Singleton<TxtLogWriter>.Instance.WriteException(exception, isCritical);
         }
