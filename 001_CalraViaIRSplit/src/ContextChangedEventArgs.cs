@@ -10,14 +10,12 @@ namespace CalraVia.IRSplit
         private readonly Boolean m_modeChanged;
         private readonly Boolean m_modelChanged;
         private readonly Boolean m_projectChanged;
-        private readonly Boolean m_isImportingChanged;
 
         internal ContextChangedEventArgs(Boolean modeChanged, Boolean modelChanged, Boolean projectChanged, Boolean isImportingChanged)
         {
             m_modeChanged = modeChanged;
             m_modelChanged = modelChanged;
             m_projectChanged = projectChanged;
-            m_isImportingChanged = isImportingChanged;
         }
 
         internal Boolean ModeChanged
@@ -33,11 +31,6 @@ namespace CalraVia.IRSplit
         internal Boolean ProjectChanged
         {
             get { return m_projectChanged; }
-        }
-
-        internal Boolean IsImportingChanged
-        {
-            get { return m_isImportingChanged; }
         }
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace CalraVia.IRSplit.Common
 {
     /// <summary>
-    /// Closed interval [LowerBound, UpperBound]: both ends belong to the range.
+    /// Closed interval [lowerBound, upperBound]: both ends belong to the range.
     /// </summary>
     public class Range<T> where T : IComparable<T>
     {
@@ -11,16 +11,6 @@ namespace CalraVia.IRSplit.Common
         {
             m_lowerBound = lowerBound;
             m_upperBound = upperBound;
-        }
-
-        public T LowerBound
-        {
-            get { return m_lowerBound; }
-        }
-
-        public T UpperBound
-        {
-            get { return m_upperBound; }
         }
 
         public bool Contains(T value)
