@@ -106,7 +106,7 @@ namespace CalraVia.IRSplit.Panes
                     rbDatabaseMode.Checked = m_context.ProjectMode == eProjectMode.BaseFromDatabase;
                     m_radioButtonsChangedEventEnabled = true;
 
-                    // Brand and model can be edited only when the project type is Unknown.
+                    // Brand and model can be edited only when the project type is Standalone.
                     if (m_context.CurrentProject.Type == eProjectType.Standalone)
                     {
                         txtBrand.ReadOnly = false;

@@ -26,7 +26,7 @@ namespace CalraVia.IRSplit.Core.Validators
         {
             Check.ValidateNotNullPrecondition(model);
             Validator validator = null;
-            // System models get the database validator; every other type gets the standalone one.
+            // Database models get the database validator; every other type gets the standalone one.
             if (model.Type == eModelType.Database)
             {
                 validator = new DatabaseModelValidator(model);

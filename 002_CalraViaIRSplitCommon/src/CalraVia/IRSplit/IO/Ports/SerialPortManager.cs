@@ -100,8 +100,8 @@ namespace CalraVia.IRSplit.IO.Ports
 
 
         /// <summary>
-        /// Orders "COM2" before "COM10" by number instead of text; a name whose part after the
-        /// third character is not a number throws.
+        /// Orders "COM2" before "COM10" by the number a name ends with instead of by text; a name
+        /// that does not end with a digit throws.
         /// </summary>
         private static int _SortComPortAscending(string strPort_A, string strPort_B)
         {
