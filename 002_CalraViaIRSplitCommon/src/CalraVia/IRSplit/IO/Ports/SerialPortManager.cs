@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 using CalraVia.IRSplit.Common.Diagnostics;
 
@@ -37,6 +38,7 @@ namespace CalraVia.IRSplit.IO.Ports
 
         private readonly SerialPort m_serialPort;
         private bool m_asyncReadPending;
+        private Thread m_readerThread;
         private Stream m_innerSerialPortStream;
 
         private EventHandler<Common.EventArgs<byte[]>> _innerHandler;
@@ -138,6 +140,15 @@ namespace CalraVia.IRSplit.IO.Ports
 
         private void _Handle_SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
+            _ReadBufferedBytes();
+        }
+
+        /// <summary>
+        /// Raises DataReceived with the bytes the port holds: on the port's DataReceived, or from
+        /// the reader thread under Mono.
+        /// </summary>
+        private void _ReadBufferedBytes()
+        {
             // Data arriving outside BeginRead/EndRead stays in the driver buffer for
             // ClearReadBuffer or a later read.
             if (m_asyncReadPending == false)
@@ -169,6 +180,31 @@ namespace CalraVia.IRSplit.IO.Ports
                 }
             }
             catch { } // mask intermittent read-exceptions which decimate the buffer full content
+        }
+
+        /// <summary>
+        /// Starts the thread that reads the port until EndRead. The thread of an earlier BeginRead
+        /// is waited for first, so that one thread at a time reads the port.
+        /// </summary>
+        private void _StartReaderThread()
+        {
+            Thread previousThread = m_readerThread;
+            m_readerThread = new Thread(_ReadUntilEndRead);
+            m_readerThread.IsBackground = true;
+            if (previousThread != null && previousThread != Thread.CurrentThread)
+            {
+                previousThread.Join();
+            }
+            m_readerThread.Start();
+        }
+
+        private void _ReadUntilEndRead()
+        {
+            while (m_asyncReadPending && m_readerThread == Thread.CurrentThread && m_serialPort.IsOpen)
+            {
+                _ReadBufferedBytes();
+                Thread.Sleep(20);
+            }
         }
 
         
@@ -269,7 +305,7 @@ namespace CalraVia.IRSplit.IO.Ports
                 // Mono's SerialPort never raises DataReceived: there a reader thread raises it.
                 if (Type.GetType("Mono.Runtime") != null)
                 {
-                    new System.Threading.Thread(() => { while (m_asyncReadPending && m_serialPort.IsOpen) { _Handle_SerialPort_DataReceived(this, null); System.Threading.Thread.Sleep(20); } }) { IsBackground = true }.Start();
+                    _StartReaderThread();
                 }
             }
         }
