@@ -119,8 +119,14 @@ namespace CalraVia.IRSplit.Wizard.Controllers
             {
                 // As in the live capture wizard, Finish stays disabled while the search tags are
                 // incomplete, because Finish reads them.
-                try { (m_step2 as SetWaveSearchTagsStep)?.GetSearchTags(); }
-                catch (Exception) { return false; }
+                try
+                {
+                    (m_step2 as SetWaveSearchTagsStep)?.GetSearchTags();
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
                 return true;
             }
             return false;
