@@ -1,4 +1,5 @@
-// Stand-in for the PelsaRio device (hardware): plays the device on a pseudo-terminal, see Program.cs.
+// Stand-in part: the pseudo-terminal on which the PelsaRio device (see Program.cs) and the IR receiver
+// (stubs/IrReceiver, which compiles this file too) play their hardware.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -9,7 +10,8 @@ namespace PelsaRioDevice
 	/// <summary>
 	/// The device end (master) of a pseudo-terminal pair; the program opens the other end
 	/// (SlaveName) as a serial port. The slave is kept open here too, so that the master never sees
-	/// a hang-up while the program closes and reopens its port.
+	/// a hang-up while the program closes and reopens its port; unless holdSlave is false: then
+	/// IsOpen tells, after each Read, whether the program has the port open.
 	/// </summary>
 	class Pty
 	{
@@ -24,12 +26,14 @@ namespace PelsaRioDevice
 		const int O_RDWR = 2;
 		const int O_NOCTTY = 0x100;
 		const short POLLIN = 1;
+		const short POLLHUP = 16;
 
 		[DllImport("libc", SetLastError = true)] static extern int posix_openpt(int flags);
 		[DllImport("libc", SetLastError = true)] static extern int grantpt(int fd);
 		[DllImport("libc", SetLastError = true)] static extern int unlockpt(int fd);
 		[DllImport("libc")] static extern IntPtr ptsname(int fd);
 		[DllImport("libc", SetLastError = true)] static extern int open(string path, int flags);
+		[DllImport("libc", SetLastError = true)] static extern int close(int fd);
 		[DllImport("libc", SetLastError = true)] static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
 		[DllImport("libc", SetLastError = true)] static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
 		[DllImport("libc", SetLastError = true)] static extern int poll([In, Out] PollFd[] fds, uint count, int timeout);
@@ -41,7 +45,7 @@ namespace PelsaRioDevice
 		readonly int m_master;
 		readonly int m_slave;
 
-		internal Pty()
+		internal Pty(bool holdSlave = true)
 		{
 			m_master = posix_openpt(O_RDWR | O_NOCTTY);
 			if (m_master < 0 || grantpt(m_master) != 0 || unlockpt(m_master) != 0)
@@ -56,9 +60,18 @@ namespace PelsaRioDevice
 			tcgetattr(m_slave, termios);
 			cfmakeraw(termios);
 			tcsetattr(m_slave, 0, termios);
+			if (!holdSlave)
+			{
+				close(m_slave);
+			}
 		}
 
 		internal string SlaveName { get; private set; }
+
+		/// <summary>
+		/// False while nobody has the slave open (a hang-up), as the last Read found.
+		/// </summary>
+		internal bool IsOpen { get; private set; }
 
 		/// <summary>
 		/// Makes link (e.g. /dev/ttyACM0) point at the slave, replacing what was there.
@@ -78,7 +91,9 @@ namespace PelsaRioDevice
 		internal int Read(byte[] buffer, int timeout)
 		{
 			var fds = new[] { new PollFd { fd = m_master, events = POLLIN } };
-			if (poll(fds, 1, timeout) <= 0)
+			var ready = poll(fds, 1, timeout);
+			IsOpen = (fds[0].revents & POLLHUP) == 0;
+			if (ready <= 0)
 			{
 				return 0;
 			}
