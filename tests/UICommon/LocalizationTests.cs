@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Threading;
@@ -79,19 +80,24 @@ namespace CalraVia.IRSplit.Tests.UICommon
         }
 
         [Fact]
-        public void LocalizationHelper_WithoutTranslations_KeepsTextsOfClassesWithoutResources()
+        public void LocalizationHelper_IdentifierMode_RetextsTheFieldsAndTheTitleOfAProgramDialog()
         {
-            using (var form = new Form { Text = "title" })
+            CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+            CustomComponentResourceManager.ShowTextIdentifier = true;
+            // A culture of its own: for the invariant one the compiled resources come before the keys.
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
+            try
             {
-                var button = new Button { Text = "Close" };
-                form.Controls.Add(button);
-
-                var helper = new LocalizationHelper();
-                helper.AddLocalizationInfo(button, false, false);
-                helper.LocalizeForm(form);
-
-                Assert.Equal("title", form.Text);
-                Assert.Equal("Close", button.Text);
+                // The dialog localizes itself with a LocalizationHelper after InitializeComponent.
+                using (var dialog = new CalraVia.IRSplit.Dialogs.ImportModelProgressDialog())
+                {
+                    Assert.Equal("ImportModelProgressDialog.Text", dialog.Text);
+                    Assert.Equal("ImportModelProgressDialog.btnClose.Text", dialog.Controls.Find("btnClose", true).Single().Text);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = culture;
             }
         }
     }
