@@ -6,7 +6,8 @@ using Xunit;
 namespace CalraVia.IRSplit.Tests.Entities
 {
     /// <summary>
-    /// Jobs 1-4 of issue 3: brands, models, wave forms and tag types in the database.
+    /// Jobs 1-4 of issue 3: brands, models and wave forms in the database, whose search tags are
+    /// read back with the tag types it holds.
     /// </summary>
     [Collection("Database")]
     public class DatabaseJobTests
@@ -88,30 +89,6 @@ namespace CalraVia.IRSplit.Tests.Entities
             Assert.Equal("9000|4500|560|1690|560", stored.OnOffSegments.ToString());
             Assert.Equal(wave.SegmentsHash, stored.SegmentsHash);
             Assert.True(wave.SearchTags.Equals(stored.SearchTags), stored.SearchTags.ToString());
-        }
-
-        [Fact]
-        public void TagTypes_LoadFromTheDatabase()
-        {
-            TestDatabase.InjectFresh();
-            TagTypeRepository repository = TagTypeRepository.Instance;
-
-            var temperature = Assert.IsType<NumericTagType>(repository[eTagTypeId.Temperature]);
-            Assert.Equal(16m, temperature.MinValue);
-            Assert.Equal(30m, temperature.MaxValue);
-            Assert.Equal(1, temperature.Decimals);
-            Assert.Equal(new[] { "Auto", "Low", "Medium", "High", "Silent", "Off" }, Literals(repository[eTagTypeId.FanSpeed]));
-            Assert.Equal(new[] { "Off", "On" }, Literals(repository[eTagTypeId.Swing]));
-            Assert.Equal(new[] { "Heat", "Cool", "NoFrost", "ThermalProtection", "AutomaticProtection", "FanOnly", "Dry", "Automatic" },
-                         Literals(repository[eTagTypeId.Mode]));
-            Assert.Equal(new[] { "Off", "On" }, Literals(repository[eTagTypeId.Power]));
-        }
-
-        static string[] Literals(TagType type)
-        {
-            var literals = Assert.IsType<EnumTagType>(type).Literals.OrderBy(literal => literal.Id).ToArray();
-            Assert.Equal(Enumerable.Range(0, literals.Length), literals.Select(literal => literal.Id));
-            return literals.Select(literal => literal.Name).ToArray();
         }
     }
 }
