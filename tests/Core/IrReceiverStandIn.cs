@@ -7,16 +7,17 @@ namespace CalraVia.IRSplit.Tests.Core
 {
     /// <summary>
     /// Test helper: starts the IR receiver stand-in (stubs/IrReceiver) on a pty linked at a
-    /// temporary path, sending the given durations each time the port is opened.
+    /// temporary path (or at the given link), sending the given durations each time the port is
+    /// opened.
     /// </summary>
     internal sealed class IrReceiverStandIn : IDisposable
     {
         private readonly Process m_process;
         private readonly string m_waveFile = Path.GetTempFileName();
 
-        public IrReceiverStandIn(params int[] durations)
+        public IrReceiverStandIn(int[] durations, string link = null)
         {
-            PortName = Path.Combine(Path.GetTempPath(), "ttyIR" + Guid.NewGuid().ToString("N"));
+            PortName = link ?? Path.Combine(Path.GetTempPath(), "ttyIR" + Guid.NewGuid().ToString("N"));
             File.WriteAllLines(m_waveFile, Array.ConvertAll(durations, d => d.ToString()));
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IrReceiver.exe");
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + PortName + " " + m_waveFile);

@@ -17,7 +17,7 @@ namespace CalraVia.IRSplit.Tests.UICommon
         /// <summary>
         /// Runs the window messages until the condition holds or the time is over.
         /// </summary>
-        internal static bool PumpUntil(Func<bool> condition, int timeoutMs)
+        internal static bool PumpUntil(Func<bool> condition, int timeoutMs = 20000)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition() && watch.ElapsedMilliseconds < timeoutMs)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using CalraVia.IRSplit.Common.Patterns;
 using CalraVia.IRSplit.Core;
@@ -11,6 +10,7 @@ using CalraVia.IRSplit.Core.WaveCapture;
 using CalraVia.IRSplit.Entities;
 using CalraVia.IRSplit.Tests.Core;
 using CalraVia.IRSplit.Tests.Device;
+using CalraVia.IRSplit.Tests.UICommon;
 using CalraVia.IRSplit.UI.Common.Wizard;
 using CalraVia.IRSplit.Wizard.Controllers;
 using CalraVia.IRSplit.Wizard.Steps;
@@ -63,17 +63,6 @@ namespace CalraVia.IRSplit.Tests.Wizard
             return file;
         }
 
-        private static bool _PumpUntil(Func<bool> condition, int timeoutMs = 20000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return condition();
-        }
-
         private static IEnumerable<Control> _All(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(_All(c)));
@@ -117,27 +106,6 @@ namespace CalraVia.IRSplit.Tests.Wizard
             Assert.Equal(expected.Select(d => (ushort)d), wave.OnOffSegments.GetDurations());
         }
 
-        /// <summary>
-        /// The IR receiver stand-in on a link named COM… in the working directory, the port name
-        /// the capture settings accept.
-        /// </summary>
-        private static Process _StartIrReceiver(string link, string waveFile)
-        {
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IrReceiver.exe");
-            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + link + " \"" + waveFile + "\"");
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            var process = Process.Start(info);
-            Assert.StartsWith("IR receiver on", process.StandardOutput.ReadLine());
-            return process;
-        }
-
-        private static void _Stop(Process process)
-        {
-            process.Kill();
-            process.WaitForExit(5000);
-        }
-
         #endregion
 
         [Fact]
@@ -153,9 +121,9 @@ namespace CalraVia.IRSplit.Tests.Wizard
                     form.Show();
                     Assert.IsType<BeforeCaptureFirstWaveStep>(_Shown(form));
                     _Click(form, "Next >");
-                    Assert.True(_PumpUntil(() => _Shown(form) is BeforeCaptureSecondWaveStep), "first capture");
+                    Assert.True(UICommonCollection.PumpUntil(() => _Shown(form) is BeforeCaptureSecondWaveStep), "first capture");
                     _Click(form, "Next >");
-                    Assert.True(_PumpUntil(() => _Shown(form) is SetWaveSearchTagsStep), "second capture");
+                    Assert.True(UICommonCollection.PumpUntil(() => _Shown(form) is SetWaveSearchTagsStep), "second capture");
 
                     WizardStep step = _Shown(form);
                     Assert.False(_Button(form, "Finish").Enabled);
@@ -163,7 +131,7 @@ namespace CalraVia.IRSplit.Tests.Wizard
                     _ChooseFirstTags(step);
                     // The controller hears the last step's changes, so Finish follows the tags.
                     _Click(form, "Finish");
-                    Assert.True(_PumpUntil(() => !form.Visible));
+                    Assert.True(UICommonCollection.PumpUntil(() => !form.Visible));
                 }
             }
 
@@ -179,23 +147,24 @@ namespace CalraVia.IRSplit.Tests.Wizard
         public void LiveCapture_SerialPortSource_CapturesThatDiffer_AreRefused()
         {
             Model model = CoreTestEnvironment.NewModel();
+            // A link named COM… in the working directory: a port name the capture settings accept.
             string link = "COMWIZ" + Process.GetCurrentProcess().Id;
             m_settings.WaveCaptureSource = eWaveCaptureSource.SerialPort;
             m_settings.WaveCapturePortName = link;
-            Process receiver = _StartIrReceiver(link, _WaveFile(ms_wave));
+            var receiver = new IrReceiverStandIn(ms_wave, link);
             try
             {
                 using (var form = new WizardForm(new CaptureWaveWizController(model)))
                 {
                     form.Show();
                     _Click(form, "Next >");
-                    Assert.True(_PumpUntil(() => _Shown(form) is BeforeCaptureSecondWaveStep), "first capture");
+                    Assert.True(UICommonCollection.PumpUntil(() => _Shown(form) is BeforeCaptureSecondWaveStep), "first capture");
 
                     // The remote control now sends another wave.
-                    _Stop(receiver);
-                    receiver = _StartIrReceiver(link, _WaveFile(ms_otherWave));
+                    receiver.Dispose();
+                    receiver = new IrReceiverStandIn(ms_otherWave, link);
                     _Click(form, "Next >");
-                    Assert.True(_PumpUntil(() => _Shown(form) is MessageStep), "second capture");
+                    Assert.True(UICommonCollection.PumpUntil(() => _Shown(form) is MessageStep), "second capture");
 
                     var message = (MessageStep)_Shown(form);
                     Assert.IsType<BeforeCaptureSecondWaveStep>(message.BackStep);
@@ -203,13 +172,12 @@ namespace CalraVia.IRSplit.Tests.Wizard
                     _Click(form, "< Back");
                     Assert.IsType<BeforeCaptureSecondWaveStep>(_Shown(form));
                     _Click(form, "Cancel");
-                    Assert.True(_PumpUntil(() => !form.Visible));
+                    Assert.True(UICommonCollection.PumpUntil(() => !form.Visible));
                 }
             }
             finally
             {
-                _Stop(receiver);
-                File.Delete(link);
+                receiver.Dispose();
             }
 
             Assert.Empty(model.WaveForms);
@@ -246,7 +214,7 @@ namespace CalraVia.IRSplit.Tests.Wizard
                         // The same wave again: the wizard warns and the user cancels.
                         Assert.IsType<MessageStep>(_Shown(form));
                         _Click(form, "Cancel");
-                        Assert.True(_PumpUntil(() => !form.Visible));
+                        Assert.True(UICommonCollection.PumpUntil(() => !form.Visible));
                     }
                 }
             }
@@ -282,11 +250,11 @@ namespace CalraVia.IRSplit.Tests.Wizard
                     form.Show();
                     Assert.IsType<BeforeCaptureWaveGroupStep>(_Shown(form));
                     _Click(form, "Next >");
-                    Assert.True(_PumpUntil(() => _Shown(form) is BeforeValidateWaveGroupStep, 30000), "first pass");
+                    Assert.True(UICommonCollection.PumpUntil(() => _Shown(form) is BeforeValidateWaveGroupStep, 30000), "first pass");
                     _Click(form, "Next >");
-                    Assert.True(_PumpUntil(() => _Button(form, "Finish").Enabled, 30000), "validation pass");
+                    Assert.True(UICommonCollection.PumpUntil(() => _Button(form, "Finish").Enabled, 30000), "validation pass");
                     _Click(form, "Finish");
-                    Assert.True(_PumpUntil(() => !form.Visible));
+                    Assert.True(UICommonCollection.PumpUntil(() => !form.Visible));
                 }
             }
 
