@@ -263,5 +263,23 @@ namespace CalraVia.IRSplit.Tests.Wizard
             Assert.Equal(new[] { eFanSpeed.Auto, eFanSpeed.Low, eFanSpeed.High }.Select(f => (int)f).OrderBy(i => i), fans.OrderBy(i => i));
             _AssertSameDurations(ms_wave, model.WaveForms[0]);
         }
+
+        [Fact]
+        public void MultiCapture_CloseBox_CancelsThroughTheController()
+        {
+            Model model = CoreTestEnvironment.NewModel();
+            m_settings.WaveCaptureSource = eWaveCaptureSource.Pelsario;
+            using (var form = new WizardForm(new MultiCaptureWaveWizController(model, MultiCaptureGroupsFactory.CreateMultiCaptureGroups(model))))
+            {
+                form.Show();
+                form.Close();
+
+                // The controller's Cancel shows the final report first; Finish on it closes.
+                Assert.True(UICommonCollection.PumpUntil(() => _Shown(form) is MessageStep), "close box");
+                Assert.True(form.Visible);
+                _Click(form, "Finish");
+                Assert.False(form.Visible);
+            }
+        }
     }
 }
