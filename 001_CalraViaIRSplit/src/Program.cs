@@ -11,6 +11,7 @@ using CalraVia.IRSplit.Entities.Persistence;
 using CalraVia.IRSplit.Globalization;
 using CalraVia.IRSplit.Network.PelsaRio.Settings;
 using CalraVia.IRSplit.Persistence.AccessDb;
+using CalraVia.IRSplit.UI.Common.Forms;
 
 namespace CalraVia.IRSplit
 {
@@ -96,11 +97,24 @@ namespace CalraVia.IRSplit
         }
         #endregion
 
+        /// <summary>
+        /// An exception that nothing catches on the UI thread is shown to the user, and the program goes on.
+        /// </summary>
+        private static void _Handle_Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            using (var exceptionDialog = new ExceptionDialog())
+            {
+                exceptionDialog.Exception = e.Exception;
+                exceptionDialog.ShowDialog();
+            }
+        }
+
         [STAThread]
         private static void Main()
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Application.ThreadException += _Handle_Application_ThreadException;
 
             var cmdLineReader = new CmdLineReader();
             DebugMode = cmdLineReader.SwitchExist(k_debugSwitch);

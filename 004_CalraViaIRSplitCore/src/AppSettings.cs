@@ -460,12 +460,12 @@ namespace CalraVia.IRSplit.Core
 			    return ptm/100.0;
 		    }
 
-			// Accepts 0..1 and truncates, so 0.257 stores 25; the 15..30 clamp is applied only
+			// Accepts 0..1 and rounds, so 0.257 stores 26; the 15..30 clamp is applied only
 			// when loading, not here.
 			set
 			{
 				Check.ValidatePrecondition(value >= 0 && value <= 1);
-				m_waveMatchTolerancePerc = (int) (value*100);
+				m_waveMatchTolerancePerc = (int) Math.Round(value*100);
 			}
 	    }
 

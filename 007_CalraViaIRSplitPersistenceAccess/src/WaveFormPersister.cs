@@ -174,8 +174,9 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
          List<OnOffSegment> segments = new List<OnOffSegment>();
 
          int time = 0;
-         // An empty string splits into one empty item, so int.Parse throws a FormatException on a
-         // waveform with no segments.
+         // A waveform with no segments is stored as an empty string, which holds no segments.
+         if (segmentsString.Length == 0)
+            return segments;
          foreach (string durationString in segmentsString.Split('|'))
          {
             int duration = int.Parse(durationString);

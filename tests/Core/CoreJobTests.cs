@@ -106,7 +106,7 @@ namespace CalraVia.IRSplit.Tests.Core
             Assert.Contains(errors, e => e.Level == eErrorLevel.Warning && e.Description.StartsWith("Duplicated waves found"));
 
             Assert.False(ProjectTasks.Validate(new StandaloneProject("Empty", "Brand", "Model"), out errors));
-            Assert.Equal("The wave list cannot be empty.", errors.Single().Description);
+            Assert.Equal(new[] { "The wave list cannot be empty.", "Scenario not associated with a wave." }, errors.Select(e => e.Description));
         }
 
         [Fact]

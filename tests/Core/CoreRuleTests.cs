@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using CalraVia.IRSplit.Common.Diagnostics;
@@ -115,6 +116,28 @@ namespace CalraVia.IRSplit.Tests.Core
             Assert.Equal(35, warnings.Count(w => w.StartsWith("Missing command: ")));
             Assert.DoesNotContain("Missing command: " + fitting.SearchTags, warnings);
         }
+
+        [Fact]
+        public void ProjectValidator_WantsAScenarioBoundFirst_UnusedSlotsAfterTheBoundOnesAreNoFault()
+        {
+            const string notBound = "Scenario not associated with a wave.";
+            var model = NewModel();
+            var powerOff = AddWave(model, PowerOffTags(), 9000, 4500, 560, 560);
+            var cool = AddWave(model, Tags(eModeId.Cool, eFanSpeed.High, false, 22), 9000, 4500, 560, 1690);
+            var project = new DatabaseProject("Scenarios", model, true);
+            ReadOnlyCollection<Error> errors;
+
+            Assert.False(ProjectTasks.Validate(project, out errors));
+            Assert.Equal(1, errors.Count(e => e.Level == eErrorLevel.Critical && e.Description == notBound));
+
+            project.GetScenario(2).WaveForm = cool;
+            Assert.False(ProjectTasks.Validate(project, out errors));
+            Assert.Equal(1, errors.Count(e => e.Description == notBound));
+
+            project.GetScenario(1).WaveForm = powerOff;
+            Assert.True(ProjectTasks.Validate(project, out errors));
+            Assert.True(ProjectTasks.Validate(new DatabaseProject("Without scenarios", model, false), out errors));
+        }
     }
 
     /// <summary>
@@ -140,6 +163,11 @@ namespace CalraVia.IRSplit.Tests.Core
                 Assert.Equal(0.30, _ToleranceLoadedFrom(40), 6);
                 Assert.Equal(0.15, _ToleranceLoadedFrom(5), 6);
                 Assert.Equal(0.22, _ToleranceLoadedFrom(22), 6);
+
+                // The settings dialog gives 29 % as 0.29, which is 28.999... times 100.
+                var settings = (AppSettings)Activator.CreateInstance(typeof(AppSettings), true);
+                settings.WaveMatchTolerancePerc = 29 / 100.0;
+                Assert.Equal(0.29, settings.WaveMatchTolerancePerc, 6);
             }
             finally
             {

@@ -54,6 +54,18 @@ namespace CalraVia.IRSplit.Tests.Entities
         }
 
         [Fact]
+        public void WaveFormWithoutSegments_IsReadBackWithoutSegments()
+        {
+            string path = TestDatabase.InjectFresh();
+            Model model = EntityRepository.Instance.AddBrand("Acme", eDatabaseType.CalraViaPersonal).AddModel("AC-100");
+            model.AddWaveForm(model.CreateNewWaveForm(38000, DatabaseJobTests.Segments(), DatabaseJobTests.CoolTags(22m, eFanSpeed.High)));
+
+            AccessPersistenceProvider second = TestDatabase.Open(path);
+            Model storedModel = second.ModelPersister.Select(second.BrandPersister.Select().Single()).Single();
+            Assert.Empty(Assert.Single(second.WaveFormPersister.Select(storedModel)).OnOffSegments.GetDurations());
+        }
+
+        [Fact]
         public void NextId_CountsPerTable_AndIsKeptInTheFile()
         {
             string path = TestDatabase.FreshCopy();

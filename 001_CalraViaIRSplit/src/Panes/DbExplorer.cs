@@ -615,6 +615,10 @@ namespace CalraVia.IRSplit.Panes
                 return;
             // Read before the replaced model is deleted: deleting it removes the selected node.
             eDatabaseType databaseType = this.CurrentDatabaseType;
+            // The policy is asked as the context menu asks it for the selected database.
+            DatabasePolicy dbPolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.Database);
+            if (!dbPolicy.CanAddModel(databaseType))
+                return;
 
             using (var fileDlg = new OpenFileDialog())
             {
@@ -628,10 +632,17 @@ namespace CalraVia.IRSplit.Panes
             }
 
             ExportedModel exportedModel = DatabaseTasks.TryLoadExportedModel(path);
+            if (exportedModel == null)
+            {
+                MsgBox.ShowError(Resx.Texts.msgModelImportingFailed);
+                return;
+            }
             // On "No", nothing is deleted or imported. On "Yes", the existing model is deleted
             // before the import starts.
             if (DatabaseTasks.ModelExists(exportedModel))
             {
+                if (!dbPolicy.CanRemoveModel(Singleton<EntityRepository>.Instance.TryGetModel(exportedModel.Guid).Brand.DatabaseType))
+                    return;
                 DialogResult dlgResult = MsgBox.PromptYesNo(Resx.Texts.msgModelAlreadyExists);
                 if (dlgResult == DialogResult.No)
                     return;
@@ -664,11 +675,13 @@ namespace CalraVia.IRSplit.Panes
                 Entity entity = treeViewEx1.SelectedNode.Tag as Entity;
                 if (entity == null)
                     return;
-                if (entity.EntityType == eEntityType.Brand)
+                // Asked as the context menu asks it for the selected database.
+                DatabasePolicy dbPolicy = (DatabasePolicy)Membership.CurrentUser.GetPolicy(ePolicyId.Database);
+                if (entity.EntityType == eEntityType.Brand && dbPolicy.CanRemoveBrand(this.CurrentDatabaseType))
                 {
                     this._RemoveBrand((Brand)entity);
                 }
-                else if (entity.EntityType == eEntityType.Model)
+                else if (entity.EntityType == eEntityType.Model && dbPolicy.CanRemoveModel(this.CurrentDatabaseType))
                 {
                     this._RemoveModel((Model)entity);
                 }

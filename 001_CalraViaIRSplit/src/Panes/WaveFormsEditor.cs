@@ -128,6 +128,7 @@ namespace CalraVia.IRSplit.Panes
             this.dataGridView1.RowHeadersVisible = false;
             this.dataGridView1.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
             this.dataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dataGridView1.ContextMenuStrip = this.contextMenuStrip1;
             this.dataGridView1.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._Handle_DataGridView_CellMouseDown);
             this.dataGridView1.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this._Handle_DataGridView_CellValidating);
             this.dataGridView1.KeyDown += new System.Windows.Forms.KeyEventHandler(this._Handle_DataGridView_KeyDown);

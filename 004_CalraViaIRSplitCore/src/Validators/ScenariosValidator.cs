@@ -6,7 +6,8 @@ using CalraVia.IRSplit.Entities;
 namespace CalraVia.IRSplit.Core.Validators
 {
     /// <summary>
-    /// Validates a project's scenario list; the shown validation adds no errors of its own.
+    /// Validates a project's scenario list: in index order, the scenarios bound to a wave come first
+    /// and at least one is bound. The unused slots after them (Project.ShrinkScenarios) are no fault.
     /// </summary>
     internal class ScenariosValidator : Validator<IEnumerable<Scenario>>
     {
@@ -21,6 +22,17 @@ namespace CalraVia.IRSplit.Core.Validators
 
         protected override void _DoValidate()
         {
+            List<Scenario> scenarios = m_target.ToList();
+            scenarios.Sort(ms_scenarioComparer);
+            int lastBound = scenarios.FindLastIndex(s => s.WaveForm != null);
+            if (scenarios.Count > 0 && lastBound < 0)
+            {
+                _AddError(Texts.msgScenarioNotAssociatedWithWave);
+            }
+            foreach (Scenario scenario in scenarios.Take(lastBound + 1).Where(s => s.WaveForm == null))
+            {
+                _AddError(Texts.msgScenarioNotAssociatedWithWave);
+            }
         }
 
         /// <summary>

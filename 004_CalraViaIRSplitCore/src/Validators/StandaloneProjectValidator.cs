@@ -11,7 +11,7 @@ namespace CalraVia.IRSplit.Core.Validators
 			: base(project)
 		{	            
             m_modelValidator = new StandaloneModelValidator(project.Model);
-            m_scenariosValidator = new ScenariosValidator(project.Scenarios);
+            m_scenariosValidator = new ScenariosValidator(project.UseScenarios ? project.Scenarios : new Scenario[0]);
 		}
 
 		/// <summary>

@@ -44,7 +44,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
 
         /// <summary>
         /// Expects one integer per line, each becoming a segment numbered from zero in file order.
-        /// A non-numeric or empty line makes Int32.Parse throw, and nothing catches it here.
+        /// A non-numeric or empty line makes Int32.Parse throw; the exception dialog of Program shows it.
         /// </summary>
         private OnOffSegmentList _ParseWaveFile(String fileName)
         {
