@@ -186,12 +186,15 @@ namespace CalraVia.IRSplit.Dialogs
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && components != null)
+            if (disposing)
             {
                 // Handlers are detached again here in case the form is disposed without passing
                 // through FormClosing. Removing a handler that is already gone has no effect.
                 _UnregisterEventHandlers();
-                components.Dispose();
+                if (components != null)
+                {
+                    components.Dispose();
+                }
             }
             base.Dispose(disposing);
         }
