@@ -79,9 +79,12 @@ namespace CalraVia.IRSplit.Setup
             }
 
             var targetMdbPath = AppSettings.GetDatabaseFilePath();
-            // Overwrites any database already present, so reinstalling replaces existing data with
-            // the shipped copy.
-            File.Copy(sourceMdbPath, targetMdbPath, true);
+            // Copies the shipped database only when none is present, so reinstalling keeps existing
+            // data.
+            if (!File.Exists(targetMdbPath))
+            {
+                File.Copy(sourceMdbPath, targetMdbPath, true);
+            }
 
             Logger.WriteInfo("Application installed");
         }
