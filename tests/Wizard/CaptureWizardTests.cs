@@ -219,6 +219,22 @@ namespace CalraVia.IRSplit.Tests.Wizard
                 }
             }
 
+            // A blank line is no duration: the wizard says so, and Back leads to the file again.
+            string blankLine = _WaveFile(ms_wave);
+            File.WriteAllText(blankLine, "9000\n\n4500\n");
+            using (var form = new WizardForm(new CaptureWaveFromFileWizController(model)))
+            {
+                form.Show();
+                _Find<TextBox>(_Shown(form), "txtFileName").Text = blankLine;
+                _Click(form, "Next >");
+                _ChooseFirstTags(_Shown(form));
+                _Click(form, "Finish");
+                Assert.IsType<MessageStep>(_Shown(form));
+                _Click(form, "< Back");
+                Assert.IsType<LoadWaveFromFileStep>(_Shown(form));
+                _Click(form, "Cancel");
+            }
+
             WaveForm wave = model.WaveForms.Single();
             Assert.Equal(Path.GetFileName(file), wave.Description);
             _AssertSameDurations(ms_wave, wave);

@@ -44,7 +44,7 @@ namespace CalraVia.IRSplit.Wizard.Controllers
 
         /// <summary>
         /// Expects one integer per line, each becoming a segment numbered from zero in file order.
-        /// A non-numeric or empty line makes Int32.Parse throw; the exception dialog of Program shows it.
+        /// A non-numeric or empty line makes Int32.Parse throw; Finish shows that as a message step.
         /// </summary>
         private OnOffSegmentList _ParseWaveFile(String fileName)
         {
@@ -160,7 +160,19 @@ namespace CalraVia.IRSplit.Wizard.Controllers
         /// </summary>
         public override void Finish()
         {
-            var wfs = _ParseWaveFile(m_step1.FileName);
+            OnOffSegmentList wfs;
+            try
+            {
+                wfs = _ParseWaveFile(m_step1.FileName);
+            }
+            catch (FormatException ex)
+            {
+                // Back from the message returns to the file step so another file can be chosen.
+                m_msgStep.Initialize(ex.Message, Texts.txtWarningMessageTitle,
+                     MessageStep.eMsgType.Warning, m_step1, null);
+                _LoadStep(m_msgStep);
+                return;
+            }
             // check if wave form already exists
             if (_CurrentStep != m_msgStep && m_model.WaveFormExists(wfs))
             {
