@@ -290,14 +290,19 @@ namespace CalraVia.IRSplit.Wizard.Controllers
                 stepToLoad = m.BackStep;
             }
             // Leaving the error message restarts capture from a stopped state, because the user
-            // returns to the capture step that failed. This Start is not wrapped, so a port that
-            // fails to open here throws out of GoBack.
+            // returns to the capture step that failed. If the port fails to open here, a message
+            // leads back to the matching "before capture" step.
             if (_CurrentStep == m_errorMsgStep)
             {
                 if(m_waveCaptureSvc.IsRunning)
                     m_waveCaptureSvc.Stop();
 
-                m_waveCaptureSvc.Start(m_comPortName);
+                if (!_TryStartWaveCaptureService())
+                {
+                    String msg = String.Format(Texts.msgCannotOpenComPort, m_comPortName);
+                    m_msgStep.Initialize(msg, Texts.txtWarningMessageTitle, MessageStep.eMsgType.Warning, stepToLoad == m_step3 ? (WizardStep)m_step2 : m_step0);
+                    stepToLoad = m_msgStep;
+                }
 
             }
             // Going back from step 2 drops the first capture and starts again from step 0.

@@ -398,14 +398,22 @@ namespace CalraVia.IRSplit.Wizard.Controllers
 				backWizardStep = msgStep.BackStep;
 			}
 			// The capture service is restarted when leaving the error message, stopping it first
-			// if it is still running.
+			// if it is still running. If the port fails to open, the message tells so and stays.
 			if (_CurrentStep == m_errorMsgStep)
 			{
 				if (m_waveCaptureSvc.IsRunning)
 				{
 					m_waveCaptureSvc.Stop();
 				}
-				m_waveCaptureSvc.Start(m_comPortName);
+				try
+				{
+					m_waveCaptureSvc.Start(m_comPortName);
+				}
+				catch (Exception)
+				{
+					m_errorMsgStep.Initialize(String.Format(Texts.msgCannotOpenComPort, m_comPortName), Texts.txtWarningMessageTitle, MessageStep.eMsgType.Warning, backWizardStep, null);
+					backWizardStep = m_errorMsgStep;
+				}
 			}
 			return backWizardStep;
 		}
