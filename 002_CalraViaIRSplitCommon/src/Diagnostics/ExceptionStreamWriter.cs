@@ -60,9 +60,10 @@ namespace CalraVia.IRSplit.Common.Diagnostics
             WriteLine("");
             WriteLine("[INNER LOADER EXCEPTIONS]");
 
-            // LoaderExceptions can contain null entries, and exception.Message would then throw.
+            // LoaderExceptions can contain null entries; they are skipped.
             foreach (Exception exception in oException.LoaderExceptions)
             {
+                if (exception == null) continue;
                 WriteLine("\t- " + exception.Message);
             }
         }
