@@ -81,9 +81,9 @@ namespace CalraVia.IRSplit.Compiling
 
             byte symbolCount = (byte)symbols.Count;
             // Uses Round where SymbolsHelper uses Ceiling. For 3 symbols: Round(log2(2) + 0.5) =
-            // Round(1.5) = 2 (to even), matching Ceiling. For 5: Round(2.5) = 2, while Ceiling
+            // Round(1.5) = 2 (away from zero), matching Ceiling. For 5: Round(2.5) = 3, as Ceiling
             // gives 3.
-            byte symbolWidth = (byte)Math.Round((Math.Log((symbolCount - 1), 2) + 0.5));
+            byte symbolWidth = (byte)Math.Round((Math.Log((symbolCount - 1), 2) + 0.5), MidpointRounding.AwayFromZero);
 
             return (new IrEncodingDesc(symbolWidth, symbolCount, CarrierFrequency, symbols));
         }
@@ -97,7 +97,7 @@ namespace CalraVia.IRSplit.Compiling
             Set<Symbol> symbols = first.m_symbols.Union(second.m_symbols);
 
             byte symbolCount = (byte) symbols.Count;
-            byte symbolWidth = (byte) Math.Round((Math.Log(( symbolCount- 1), 2) + 0.5));
+            byte symbolWidth = (byte) Math.Round((Math.Log(( symbolCount- 1), 2) + 0.5), MidpointRounding.AwayFromZero);
 
             return (new IrEncodingDesc(symbolWidth, symbolCount, first.CarrierFrequency, symbols));
         }
