@@ -44,10 +44,9 @@ namespace CalraVia.IRSplit.Compiling
                 ++index;
             }
             m_symbolCount = (byte)m_symbols.Count;
-            // Bits needed per symbol: 4 symbols gives ceil(log2(3) + 0.5) = ceil(2.08) = 3. With a
-            // single symbol, Log(0) is negative infinity and the cast gives an undefined-looking
-            // byte.
-            m_symbolWidth = (byte)(Math.Ceiling(Math.Log(m_symbolCount - 1, 2) + 0.5));
+            // Bits needed per symbol: 4 symbols gives ceil(log2(3) + 0.5) = ceil(2.08) = 3. A
+            // single symbol is treated like two, so it gets a width of 1.
+            m_symbolWidth = (byte)(Math.Ceiling(Math.Log(Math.Max(m_symbolCount - 1, 1), 2) + 0.5));
         }
 
         /// <summary>
@@ -64,8 +63,12 @@ namespace CalraVia.IRSplit.Compiling
             m_clusters.Clear();
             TimeSpan? lowerBoundaryOfCurrentCluster = null;
             int lastDurationIndex = durations.Count - 1;
-            // Fewer than two distinct durations means the loop never runs and no clusters are
-            // created. _FindContainerCluster then fails its postcondition.
+            // Fewer than two distinct durations means the loop never runs, so a single duration
+            // gets its own cluster here.
+            if (durations.Count == 1)
+            {
+                m_clusters.Add(new SegmentDurationCluster(durations[0], durations[0]));
+            }
             for (int durationIndex = 0; durationIndex < lastDurationIndex; durationIndex++)
             {
                 if (lowerBoundaryOfCurrentCluster == null)
