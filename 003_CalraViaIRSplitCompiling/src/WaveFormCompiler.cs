@@ -67,7 +67,7 @@ namespace CalraVia.IRSplit.Compiling
             var byteList = new List<byte>();
             foreach (var symbol in irEncodingDesc.Symbols)
             {
-                ushort symbolMicros = (ushort)symbol.Duration.ToMicroSeconds();
+                var symbolMicros = symbol.Duration.ToMicroSeconds();
                 // Rounds to the nearest 10 µs, e.g. 565 µs becomes 57 and 564 µs becomes 56.
                 ushort scaled = (ushort)((symbolMicros + 5) / 10);
                 byteList.AddRange(BitConverter.GetBytes(scaled));

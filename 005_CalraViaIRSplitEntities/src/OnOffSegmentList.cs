@@ -109,14 +109,13 @@ namespace CalraVia.IRSplit.Entities
             return result;
         }
 
-        public IEnumerable<UInt16> GetDurations()
+        public IEnumerable<int> GetDurations()
         {
-            var result = new List<UInt16>(this.Count);
+            var result = new List<int>(this.Count);
 
             foreach (OnOffSegment seg in this)
             {
-                // The cast truncates durations above 65535 µs.
-                result.Add((UInt16)seg.Duration.ToMicroSeconds());
+                result.Add(seg.Duration.ToMicroSeconds());
             }
 
             return result;

@@ -25,7 +25,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio
         /// Each duration is stored divided by 10 as a little-endian ushort, so 1234 becomes 123
         /// (bytes 0x7B, 0x00) and the last digit is lost.
         /// </summary>
-        private ReadOnlyCollection<byte> _SerializeWaveForm(IEnumerable<ushort> waveForm)
+        private ReadOnlyCollection<byte> _SerializeWaveForm(IEnumerable<int> waveForm)
         {
             var serializedWaveForm = new List<byte>();
             foreach (var waveItem in waveForm)
@@ -71,10 +71,10 @@ namespace CalraVia.IRSplit.Network.PelsaRio
         protected override void _DoInitializeOnStarting(object data)
         {
             Check.ValidateNotNullPrecondition(data);
-            // The start data must be the waveform as a sequence of ushort durations; anything else
+            // The start data must be the waveform as a sequence of int durations; anything else
             // fails the precondition.
-            Check.ValidatePrecondition(data is IEnumerable<ushort>);
-            var waveForm = (IEnumerable<ushort>) data;
+            Check.ValidatePrecondition(data is IEnumerable<int>);
+            var waveForm = (IEnumerable<int>) data;
             m_serializedWaveForm = _SerializeWaveForm(waveForm);
             // One message per block of at most 68 bytes plus one for the playback step, e.g. 150
             // bytes give 3 blocks and a total of 4.

@@ -30,7 +30,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio
         ///<summary>
         ///This event is fired when the waveform has been received
         ///</summary>
-        public event EventHandler<EventArgs<IEnumerable<ushort>>> DataReceived;
+        public event EventHandler<EventArgs<IEnumerable<int>>> DataReceived;
 
         private WaveUploadEngine()
         {
@@ -62,7 +62,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio
         {
             // Durations arrive as two-byte pairs, so an odd byte count fails the precondition.
             Check.ValidatePrecondition(m_waveForm.Count%2 == 0);
-            var waveLenghts = new List<ushort>();
+            var waveLenghts = new List<int>();
             var currentMillisecondsDatum = new List<byte>();
             foreach (var receivedByte in m_waveForm)
             {
@@ -77,15 +77,13 @@ namespace CalraVia.IRSplit.Network.PelsaRio
                     // 0x7B,0x00 give 123, then 1230.
                     ushort stdDuration = BitConverter.ToUInt16(currentMillisecondsDatum.ToArray(), 0);
                     int waveLength = stdDuration*10;
-                    // A stored value above 6553 overflows the ushort on this cast and wraps
-                    // around.
-                    waveLenghts.Add((ushort) waveLength);
+                    waveLenghts.Add(waveLength);
                     currentMillisecondsDatum.Clear();
                 }
             }
             if (DataReceived != null)
             {
-                DataReceived(this, new EventArgs<IEnumerable<ushort>>(waveLenghts));
+                DataReceived(this, new EventArgs<IEnumerable<int>>(waveLenghts));
             }
         }
 

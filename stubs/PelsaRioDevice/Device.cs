@@ -33,7 +33,7 @@ namespace PelsaRioDevice
 		internal Version FirmwareVersion = new Version(1, 0, 0);
 		internal Version HardwareVersion = new Version(1, 0, 0);
 		internal string ImageFile;
-		internal ushort[] Wave;
+		internal int[] Wave;
 		internal ushort AcquisitionResult = 101;
 
 		internal static void Say(string text)
@@ -205,7 +205,7 @@ namespace PelsaRioDevice
 
 			// Each duration goes as a little-endian word of tens of microseconds, in blocks of
 			// even size so that no word is split between two frames.
-			var bytes = (Wave ?? new ushort[0]).SelectMany(d => BitConverter.GetBytes((ushort)(d / 10))).ToArray();
+			var bytes = (Wave ?? new int[0]).SelectMany(d => BitConverter.GetBytes((ushort)(d / 10))).ToArray();
 			m_stream = new Queue<byte[]>();
 			for (int i = 0; i < bytes.Length || m_stream.Count == 0; i += k_streamBlockSize)
 			{
@@ -232,13 +232,13 @@ namespace PelsaRioDevice
 			_Send(MessageFactory.CreateIrStreamTransferMessage((ushort)m_stream.Count, block));
 		}
 
-		static ushort[] _ToDurations(List<byte> bytes)
+		static int[] _ToDurations(List<byte> bytes)
 		{
 			var array = bytes.ToArray();
-			var durations = new ushort[array.Length / 2];
+			var durations = new int[array.Length / 2];
 			for (int i = 0; i < durations.Length; i++)
 			{
-				durations[i] = (ushort)(BitConverter.ToUInt16(array, 2 * i) * 10);
+				durations[i] = BitConverter.ToUInt16(array, 2 * i) * 10;
 			}
 			return durations;
 		}

@@ -53,7 +53,7 @@ namespace PelsaRioDevice
 					case "--fw": device.FirmwareVersion = Version.Parse(args[++i]); break;
 					case "--hw": device.HardwareVersion = Version.Parse(args[++i]); break;
 					case "--image": device.ImageFile = args[++i]; break;
-					case "--wave": device.Wave = File.ReadAllLines(args[++i]).Where(l => l.Trim().Length > 0).Select(l => ushort.Parse(l.Trim())).ToArray(); break;
+					case "--wave": device.Wave = File.ReadAllLines(args[++i]).Where(l => l.Trim().Length > 0).Select(l => int.Parse(l.Trim())).ToArray(); break;
 					case "--acquisition": device.AcquisitionResult = (ushort)_ParseNumber(args[++i]); break;
 					case "--silent": silent = true; break;
 					default:

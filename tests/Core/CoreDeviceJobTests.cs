@@ -102,7 +102,7 @@ namespace CalraVia.IRSplit.Tests.Core
         [Fact]
         public void WaveCapture_FromBothSources_DeliversTheGivenWave_AndTimesOutWithoutOne()
         {
-            var expected = ms_wave.Select(d => (ushort)d);
+            var expected = ms_wave;
             using (var receiver = new IrReceiverStandIn(ms_wave))
             {
                 Assert.Equal(expected, ((OnOffSegmentList)_Capture(eWaveCaptureSource.SerialPort, receiver.PortName)).GetDurations());

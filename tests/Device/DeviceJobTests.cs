@@ -92,10 +92,11 @@ namespace CalraVia.IRSplit.Tests.Device
         public void WaveUpload_CapturedWaveIsTheDeviceWave()
         {
             var waveFile = Path.GetTempFileName();
-            var wave = Enumerable.Range(1, 100).Select(i => (ushort)(i * 130)).ToArray();
+            // The last duration, a gap of 70 ms, does not fit 16 bits in microseconds.
+            var wave = Enumerable.Range(1, 100).Select(i => i * 130).Concat(new[] { 70000 }).ToArray();
             File.WriteAllLines(waveFile, wave.Select(d => d.ToString()));
-            IEnumerable<ushort> captured = null;
-            EventHandler<EventArgs<IEnumerable<ushort>>> onData = (s, e) => captured = e.Value;
+            IEnumerable<int> captured = null;
+            EventHandler<EventArgs<IEnumerable<int>>> onData = (s, e) => captured = e.Value;
             WaveUploadEngine.Instance.DataReceived += onData;
             try
             {
@@ -116,7 +117,7 @@ namespace CalraVia.IRSplit.Tests.Device
         [Fact]
         public void WavePlayBack_DeviceHoldsThePlayedWaveAndCarrier()
         {
-            var wave = Enumerable.Range(1, 50).Select(i => (ushort)(i * 210)).ToArray();
+            var wave = Enumerable.Range(1, 50).Select(i => i * 210).Concat(new[] { 70000 }).ToArray();
             using (var device = PelsaRioDeviceStandIn.Start())
             {
                 Assert.Equal(eOperationResult.Ok, PelsaRioDeviceStandIn.Run(WavePlayBackEngine.Instance, device.PortName, wave));
@@ -177,7 +178,7 @@ namespace CalraVia.IRSplit.Tests.Device
             using (var device = PelsaRioDeviceStandIn.Start())
             {
                 var engine = WavePlayBackEngine.Instance;
-                Assert.True(engine.StartOperation(device.PortName, new ushort[] { 1000, 2000 }));
+                Assert.True(engine.StartOperation(device.PortName, new[] { 1000, 2000 }));
                 engine.StopOperation();
 
                 Assert.NotNull(device.WaitForLine("OBJECTMODEL"));

@@ -79,6 +79,21 @@ namespace CalraVia.IRSplit.Tests.Entities
             Assert.Equal(3, validator.ActualSymbolCount);
         }
 
+        [Fact]
+        public void Compile_GapLongerThan65ms_KeepsItsDuration()
+        {
+            TestDatabase.InjectFresh();
+            var project = new StandaloneProject("Home", "Polar", "P-7");
+            WaveForm wave = project.Model.CreateNewWaveForm(38000, DatabaseJobTests.Segments(9000, 4500, 560, 70000), SearchTags.Empty);
+            project.Model.AddWaveForm(wave);
+            project.GetScenario(1).WaveForm = wave;
+
+            Memory memory = new ProjectCompiler().Compile(project, !project.UseScenarios, k_clusterThreshold);
+
+            // 70000 microseconds do not fit 16 bits, but 7000 tens of microseconds do.
+            Assert.Equal(new ushort[] { 56, 450, 900, 7000 }, UShorts(Field(Chunks(memory.GetLog(), "IrEncodingDesc").Single(), "Symbols")));
+        }
+
         static IEnumerable<LogInfo> Chunks(LogInfo log, string type)
         {
             return log.Fields.Where(chunk => chunk.Name == type);

@@ -103,7 +103,7 @@ namespace CalraVia.IRSplit.Tests.Wizard
 
         private static void _AssertSameDurations(int[] expected, WaveForm wave)
         {
-            Assert.Equal(expected.Select(d => (ushort)d), wave.OnOffSegments.GetDurations());
+            Assert.Equal(expected, wave.OnOffSegments.GetDurations());
         }
 
         #endregion

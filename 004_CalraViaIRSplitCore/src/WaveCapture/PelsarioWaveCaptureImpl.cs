@@ -35,13 +35,13 @@ namespace CalraVia.IRSplit.Core.WaveCapture
 
         #region Private Methods
 
-        private void _Handle_WaveUploadEngine_DataReceived(object sender, EventArgs<IEnumerable<UInt16>> e)
+        private void _Handle_WaveUploadEngine_DataReceived(object sender, EventArgs<IEnumerable<int>> e)
         {
             int counter = 0;
             // One segment per received value, numbered from 0 in arrival order; e.g. values 9000,
             // 4500 become segments (0, 9000) and (1, 4500).
             List<OnOffSegment> onOffSegments = new List<OnOffSegment>(e.Value.Count());
-            foreach (UInt16 segmentVal in e.Value)
+            foreach (int segmentVal in e.Value)
             {
                 onOffSegments.Add(new OnOffSegment(counter, (int)segmentVal));
                 counter++;
