@@ -155,10 +155,10 @@ namespace CalraVia.IRSplit.Core.WaveCapture
             string text = utf8.GetString(e.Value);
             m_buffer.Append(text);
             string s = m_buffer.ToString();
-            // The buffer is not cleared after a parse, so any later data rescans text that already
-            // holds the token.
+            // The buffer is cleared after a parse, so later data starts a new waveform.
             if (_EndOfStreamExists(s))
             {
+                m_buffer.Length = 0;
                 OnOffSegmentList segments = _ParseStream(s);
                 segments.DebugInfo = s;
                 if (WaveFormReceived != null)
@@ -173,7 +173,11 @@ namespace CalraVia.IRSplit.Core.WaveCapture
         private void _RaiseWaveFormReceivedEvent(object data)
         {
             OnOffSegmentList segments = (OnOffSegmentList)data;
-            WaveFormReceived(this, new EventArgs<OnOffSegmentList>(segments));
+            EventHandler<EventArgs<OnOffSegmentList>> handler = WaveFormReceived;
+            if (handler != null)
+            {
+                handler(this, new EventArgs<OnOffSegmentList>(segments));
+            }
         }
 
         #endregion
