@@ -205,6 +205,7 @@ namespace CalraVia.IRSplit.Entities
                         foreach (var item in m_waveForms)
                         {
                             item.SetOwner(this);
+                            item.Changed += _Handle_WaveForm_Changed;
                         }
 
                         m_wavesLoaded = true;
