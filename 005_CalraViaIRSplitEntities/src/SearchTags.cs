@@ -49,6 +49,10 @@ namespace CalraVia.IRSplit.Entities
         #region - Serialization Private Route -
         private string _SerializeTag(Tag tag)
         {
+            if (tag == null)
+            {
+                return string.Empty;
+            }
             StringBuilder builder = new StringBuilder();
             builder.Append("{");
             builder.Append(tag.Type);
