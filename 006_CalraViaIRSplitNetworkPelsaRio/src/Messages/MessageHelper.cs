@@ -55,7 +55,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
         private static bool _AreEquals(Byte[] firstArray, Byte[] secondArray)
         {
             // Compares the whole first array, so arrays of different length are never equal.
-            return _AreEquals(firstArray, secondArray, 0, firstArray.Length);
+            return _AreEquals(firstArray, secondArray, 0, firstArray.Length) && firstArray.Length == secondArray.Length;
         }
 
         private static bool _AreEquals(Byte[] firstArray, Byte[] secondArray, int startPos, int length)
@@ -64,8 +64,8 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
             Check.ValidateNotNullPrecondition(secondArray);
             Check.ValidatePrecondition(startPos >= 0);
             Check.ValidatePrecondition(length <= firstArray.Length);
-            // A length mismatch gives false even when only a range was asked for.
-            if (firstArray.Length != secondArray.Length)
+            // A second array too short for the range gives false.
+            if (secondArray.Length < length)
             {
                 return false;
             }
