@@ -55,43 +55,51 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
         }
 
         /// <summary>
-        /// If Execute throws, CloseConnection is skipped and the nesting depth stays raised.
+        /// CloseConnection runs even if Execute throws, so the nesting depth is always released.
         /// </summary>
         public void Delete(Brand brand)
         {
             m_accessDBHelper.OpenConnection();
-
-            AccessDbHelper.DbParameter parId = new AccessDbHelper.DbParameter("@Id", OleDbType.Numeric, brand.Id);
-            m_accessDBHelper.Execute("DELETE * FROM BRAND WHERE ID=@Id;", parId);
-
-            m_accessDBHelper.CloseConnection();
+            try
+            {
+                AccessDbHelper.DbParameter parId = new AccessDbHelper.DbParameter("@Id", OleDbType.Numeric, brand.Id);
+                m_accessDBHelper.Execute("DELETE * FROM BRAND WHERE ID=@Id;", parId);
+            }
+            finally
+            {
+                m_accessDBHelper.CloseConnection();
+            }
         }
 
         public IEnumerable<Brand> Select()
         {
             m_accessDBHelper.OpenConnection();
-
-            using (DbDataReader dataReader = m_accessDBHelper.GetSqlDataReader("SELECT ID,Name,[Guid],ScopeId FROM BRAND"))
+            try
             {
-                List<Brand> brands = new List<Brand>();
-                // ScopeId is read as a 16-bit integer, so the column must hold an Access Integer,
-                // not a Long, or GetInt16 throws.
-                while (dataReader.Read())
+                using (DbDataReader dataReader = m_accessDBHelper.GetSqlDataReader("SELECT ID,Name,[Guid],ScopeId FROM BRAND"))
                 {
-                    int Id = dataReader.GetInt32(0);
-                    string name = dataReader.GetString(1);
-                    string strGuid = dataReader.GetString(2);
-                    Guid guid = new Guid(strGuid);
-                    eDatabaseType scope = (eDatabaseType)dataReader.GetInt16(3);
+                    List<Brand> brands = new List<Brand>();
+                    // ScopeId is read as a 16-bit integer, so the column must hold an Access Integer,
+                    // not a Long, or GetInt16 throws.
+                    while (dataReader.Read())
+                    {
+                        int Id = dataReader.GetInt32(0);
+                        string name = dataReader.GetString(1);
+                        string strGuid = dataReader.GetString(2);
+                        Guid guid = new Guid(strGuid);
+                        eDatabaseType scope = (eDatabaseType)dataReader.GetInt16(3);
 
-                    Brand brand = new Brand(Id, guid, name, scope);
-                    brands.Add(brand);
+                        Brand brand = new Brand(Id, guid, name, scope);
+                        brands.Add(brand);
+                    }
+
+                    return brands;
                 }
-
-                m_accessDBHelper.CloseConnection();
-                return brands;
             }
-
+            finally
+            {
+                m_accessDBHelper.CloseConnection();
+            }
         }
 
         public int GetNextId()

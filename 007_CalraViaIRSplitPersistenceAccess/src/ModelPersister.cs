@@ -106,12 +106,17 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
         public void Delete(Model model)
         {
             m_accessDbHelper.OpenConnection();
-            var modelIdParam = new AccessDbHelper.DbParameter("@Id", OleDbType.Numeric, model.Id);
-             // Only the MODEL row whose ID equals model.Id is targeted. There is no try block
-             // here, so database exceptions reach the caller unwrapped.
-             m_accessDbHelper.Execute("DELETE * FROM MODEL WHERE ID=@Id;", modelIdParam);
-
-            m_accessDbHelper.CloseConnection();
+            try
+            {
+                var modelIdParam = new AccessDbHelper.DbParameter("@Id", OleDbType.Numeric, model.Id);
+                // Only the MODEL row whose ID equals model.Id is targeted. Database exceptions
+                // reach the caller unwrapped.
+                m_accessDbHelper.Execute("DELETE * FROM MODEL WHERE ID=@Id;", modelIdParam);
+            }
+            finally
+            {
+                m_accessDbHelper.CloseConnection();
+            }
         }
 
         public IEnumerable<Model> Select(Brand owner)
@@ -119,27 +124,33 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
             // A null owner is rejected before any connection is opened.
             Check.ValidatePrecondition(owner != null);
             m_accessDbHelper.OpenConnection();
-            var brandIdParam = new AccessDbHelper.DbParameter("@brandId", OleDbType.Numeric, owner.Id);
-
-            using (var result = m_accessDbHelper.GetSqlDataReader("SELECT ID,Name,Guid FROM MODEL WHERE BrandId=@brandId;",
-                                                                  brandIdParam))
+            try
             {
-                // If the brand has no models, the result is an empty list rather than null.
-                var models = new List<Model>();
+                var brandIdParam = new AccessDbHelper.DbParameter("@brandId", OleDbType.Numeric, owner.Id);
 
-                while (result.Read())
+                using (var result = m_accessDbHelper.GetSqlDataReader("SELECT ID,Name,Guid FROM MODEL WHERE BrandId=@brandId;",
+                                                                      brandIdParam))
                 {
-                    var id = result.GetInt32(0);
-                    var name = result.GetString(1);
-                    var guid = result.GetString(2);
-                    // This runs one extra capability query for each model row, while the model
-                    // reader is still open.
-                    var model = new Model(id, new Guid(guid), name, owner, _SelectModeCapabilities(id));
+                    // If the brand has no models, the result is an empty list rather than null.
+                    var models = new List<Model>();
 
-                    models.Add(model);
+                    while (result.Read())
+                    {
+                        var id = result.GetInt32(0);
+                        var name = result.GetString(1);
+                        var guid = result.GetString(2);
+                        // This runs one extra capability query for each model row, while the model
+                        // reader is still open.
+                        var model = new Model(id, new Guid(guid), name, owner, _SelectModeCapabilities(id));
+
+                        models.Add(model);
+                    }
+                    return models;
                 }
+            }
+            finally
+            {
                 m_accessDbHelper.CloseConnection();
-                return models;
             }
         }
 

@@ -85,10 +85,15 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
       {
          m_types.Clear();
          m_accessDBHelper.OpenConnection();
-         _LoadNumericTypes();
-         _loadEnumTypes();
-         // The connection is not closed if either load throws.
-         m_accessDBHelper.CloseConnection();
+         try
+         {
+            _LoadNumericTypes();
+            _loadEnumTypes();
+         }
+         finally
+         {
+            m_accessDBHelper.CloseConnection();
+         }
          return m_types;
       }
 

@@ -121,47 +121,57 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
       }
 
       /// <summary>
-      /// No try/finally here, so if the delete throws, the connection is left open and the raw
-      /// OleDbException reaches the caller.
+      /// If the delete throws, the connection is still closed and the raw OleDbException reaches
+      /// the caller.
       /// </summary>
       public void Delete(WaveForm waveForm)
       {
          m_accessDbHelper.OpenConnection();
-         AccessDbHelper.DbParameter id = new AccessDbHelper.DbParameter("@Id", OleDbType.Numeric, waveForm.Id);
-         m_accessDbHelper.Execute("DELETE * FROM WaveForm WHERE ID=@Id;", id);
-         m_accessDbHelper.CloseConnection();
+         try
+         {
+            AccessDbHelper.DbParameter id = new AccessDbHelper.DbParameter("@Id", OleDbType.Numeric, waveForm.Id);
+            m_accessDbHelper.Execute("DELETE * FROM WaveForm WHERE ID=@Id;", id);
+         }
+         finally
+         {
+            m_accessDbHelper.CloseConnection();
+         }
       }
 
       public IEnumerable<WaveForm> Select(Model owner)
       {
          Check.ValidatePrecondition(owner != null);
          m_accessDbHelper.OpenConnection();
-         AccessDbHelper.DbParameter modelId = new AccessDbHelper.DbParameter("@model", OleDbType.Integer, owner.Id);
-         // _GetSearchTags runs a second reader on the same connection while this reader is still
-         // open, once per waveform row.
-         using (var reader = m_accessDbHelper.GetSqlDataReader("SELECT ID, CarrierFrequency, Description, HashValue,[Guid],Segments FROM WaveForm WHERE ModelId=@model", modelId))
+         try
          {
-            List<WaveForm> waveForms = new List<WaveForm>();
-            while (reader.Read())
+            AccessDbHelper.DbParameter modelId = new AccessDbHelper.DbParameter("@model", OleDbType.Integer, owner.Id);
+            // _GetSearchTags runs a second reader on the same connection while this reader is still
+            // open, once per waveform row.
+            using (var reader = m_accessDbHelper.GetSqlDataReader("SELECT ID, CarrierFrequency, Description, HashValue,[Guid],Segments FROM WaveForm WHERE ModelId=@model", modelId))
             {
-               int id = reader.GetInt32(0);
-               // The stored integer is narrowed to ushort without a check; values above 65535
-               // wrap.
-               ushort carrierFrequency = (ushort)reader.GetInt32(1);
-               string description = reader.GetString(2);
-               int hash = reader.GetInt32(3);
-               string guidString = reader.GetString(4);
-               string segmentsString = reader.GetString(5);
-               List<OnOffSegment> segments = _ParseSegments(segmentsString);
-               SearchTags searchTags = _GetSearchTags(id);
-               WaveForm waveForm = owner.CreateWaveForm(id, new Guid(guidString), carrierFrequency, segments, searchTags, hash);
-               waveForm.Description = description;
-               waveForms.Add(waveForm);
+               List<WaveForm> waveForms = new List<WaveForm>();
+               while (reader.Read())
+               {
+                  int id = reader.GetInt32(0);
+                  // The stored integer is narrowed to ushort without a check; values above 65535
+                  // wrap.
+                  ushort carrierFrequency = (ushort)reader.GetInt32(1);
+                  string description = reader.GetString(2);
+                  int hash = reader.GetInt32(3);
+                  string guidString = reader.GetString(4);
+                  string segmentsString = reader.GetString(5);
+                  List<OnOffSegment> segments = _ParseSegments(segmentsString);
+                  SearchTags searchTags = _GetSearchTags(id);
+                  WaveForm waveForm = owner.CreateWaveForm(id, new Guid(guidString), carrierFrequency, segments, searchTags, hash);
+                  waveForm.Description = description;
+                  waveForms.Add(waveForm);
+               }
+               return waveForms;
             }
-            // The connection is closed only when reading completes; an exception during the loop
-            // leaves it open.
+         }
+         finally
+         {
             m_accessDbHelper.CloseConnection();
-            return waveForms;
          }
       }
 
