@@ -483,7 +483,7 @@ namespace CalraVia.IRSplit.UI.Common
         {
             // The placeholder item is taken out before anything is shown, so it never appears in
             // an open menu. It is added back when the menu closes or when opening stops because no
-            // group is visible.
+            // group is visible or a subscriber cancels it.
             m_oContextMenuStrip.Items.Remove(m_oFakeMenuItem);
 
             // reset visibility of all menu items
@@ -493,6 +493,7 @@ namespace CalraVia.IRSplit.UI.Common
             // call the callback
             if (_RaiseContextMenuOpening())
             {
+                m_oContextMenuStrip.Items.Add(m_oFakeMenuItem);
                 e.Cancel = true;
                 return;
             }
