@@ -399,9 +399,9 @@ namespace CalraVia.IRSplit.UI.Common.Controls
       m_bLabelEditMode = false;
       m_oNativeWindow.ReleaseHandle();
 
-      // Validation runs only when someone subscribes and the edit did not end with Escape;
-      // otherwise the tree's default commit applies.
-      if( ValidatingLabelEditText != null && (m_eLastKeyPressed & System.Windows.Forms.Keys.Escape) != Keys.Escape )
+      // Validation runs only when someone subscribes, the label changed and the edit did not end
+      // with Escape; otherwise the tree's default commit applies.
+      if( ValidatingLabelEditText != null && e.Label != null && (m_eLastKeyPressed & System.Windows.Forms.Keys.KeyCode) != Keys.Escape )
       {
         String strOldText = e.Node.Text;
         // The proposed label is shown during validation, while CancelEdit stops the tree from
@@ -475,6 +475,7 @@ namespace CalraVia.IRSplit.UI.Common.Controls
       // subclassed here.
       m_oEditWnd = SendMessage( this.Handle, TVM_GETEDITCONTROL, IntPtr.Zero, IntPtr.Zero );
       m_oNativeWindow.AssignHandle( m_oEditWnd );
+      m_eLastKeyPressed = Keys.None;
       m_bLabelEditMode = true;
     }
 
