@@ -29,9 +29,14 @@ namespace CalraVia.IRSplit.UI.Common.Globalization
 
       if( languageId == "zh" )
       {
-        // Chinese is split into two scripts: LCID 31748 selects the "zh-CHT" set, every other zh
-        // culture selects "zh-CHS".
-        if ( cultureInfo.LCID == 31748 )
+        // Chinese is split into two scripts: a culture that is or descends from LCID 31748 selects the
+        // "zh-CHT" set, every other zh culture selects "zh-CHS".
+        CultureInfo culture = cultureInfo;
+        while( culture.LCID != 31748 && !culture.Equals( CultureInfo.InvariantCulture ) )
+        {
+          culture = culture.Parent;
+        }
+        if ( culture.LCID == 31748 )
         {
           languageId = "zh-CHT";
         }
