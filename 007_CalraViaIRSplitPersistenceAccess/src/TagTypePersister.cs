@@ -33,10 +33,10 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
             while (reader.Read())
             {
                int id = reader.GetInt32(0);
-               // The name is read from column 2 (Kind) rather than column 1 (Name).
-               string name = reader.GetString(2);
+               // The kind is read from the Kind column (column 2).
+               string kind = reader.GetString(2);
                List<TagLiteral> literals = _loadEnumLiterals(id);
-               EnumTagType type = new EnumTagType((eTagTypeId)id, name, literals);
+               EnumTagType type = new EnumTagType((eTagTypeId)id, kind, literals);
                m_types.Add(type);
             }
          }
@@ -67,14 +67,14 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
             while (reader.Read())
             {
                int id = reader.GetInt32(0);
-               // As with enum types, the name is read from the Kind column at index 2.
-               string name = reader.GetString(2);
+               // As with enum types, the kind is read from the Kind column (column 2).
+               string kind = reader.GetString(2);
                decimal min = reader.GetDecimal(3);
                decimal max = reader.GetDecimal(4);
                // The Decimals column must hold a byte-typed value, or GetByte throws an
                // InvalidCastException.
                byte decimals = reader.GetByte(5);
-               m_types.Add(new NumericTagType((eTagTypeId)id, name, min, max, decimals));
+               m_types.Add(new NumericTagType((eTagTypeId)id, kind, min, max, decimals));
             }
          }
       }
