@@ -24,8 +24,8 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
             Check.ValidateNotNullPrecondition(dataBlock);
             Check.ValidatePrecondition(dataBlock.Count() <= k_maxDataBlockSize);
             m_numOfMissingFrames = numOfMissingFrames;
-            FieldFT = 0x7F;
-            FieldFC = new byte[] {0xB1};
+            FieldFT = k_fieldFt;
+            FieldFC = new byte[] {k_fieldFc};
 
             ushort length = (ushort) dataBlock.Count();
             // PD holds the frame counter and then the block length, both big-endian, taking byte 1
@@ -35,7 +35,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
             byte pd3 = BitConverter.GetBytes(length)[1];
             byte pd4 = BitConverter.GetBytes(length)[0];
             // For the counter 3 and 68 data bytes PD becomes 21, 0, 3, 0, 68.
-            FieldPD = new byte[] {21, pd1, pd2, pd3, pd4};
+            FieldPD = new byte[] {k_fieldPd0, pd1, pd2, pd3, pd4};
             FieldINFO = dataBlock.ToArray();
 
             CalculateFCS();

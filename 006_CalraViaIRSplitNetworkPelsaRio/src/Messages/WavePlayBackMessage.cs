@@ -13,7 +13,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
     
     internal WavePlayBackMessage()
     {
-      FieldFT   = 125;
+      FieldFT   = WavePlayBackMessage.k_fieldFt;
       FieldFC   = new byte[]{ WavePlayBackMessage.k_fieldFc };
       FieldPD   = new byte[]{ WavePlayBackMessage.k_fieldPd };
       // Carrier value is sent as two bytes in the platform's BitConverter byte order.
