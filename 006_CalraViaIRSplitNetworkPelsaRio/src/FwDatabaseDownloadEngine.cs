@@ -5,6 +5,7 @@ using CalraVia.IRSplit.Common.Diagnostics;
 using System;
 using System.Linq;
 using CalraVia.IRSplit.Common.Extensions;
+using CalraVia.IRSplit.Network.PelsaRio.Messages;
 
 namespace CalraVia.IRSplit.Network.PelsaRio
 {
@@ -70,7 +71,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio
 
       // Six single messages plus one per 64-byte block; 130 bytes gives 3 blocks, so 9 messages in
       // total.
-      m_totalNumOfMessagesToSend = 6 + m_fwDatabaseToDownload.Split(64).Count();
+      m_totalNumOfMessagesToSend = 6 + m_fwDatabaseToDownload.Split(MemoryBlockMessage.k_maxBlockSize).Count();
     }
 
     protected override double _DoCalculateCompletionPercentage()

@@ -16,8 +16,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.FwDatabaseDownloadStates
 
     internal MemoryBlockState()
     {
-      // Block size must not exceed MemoryBlockMessage.k_maxBlockSize, which is also 64.
-      m_memoryBlockList = FwDatabaseDownloadEngine.Instance.FwDatabaseToDownload.Split(64);
+      m_memoryBlockList = FwDatabaseDownloadEngine.Instance.FwDatabaseToDownload.Split(MemoryBlockMessage.k_maxBlockSize);
 
       var messageToSend = MessageFactory.CreateMemoryBlockMessage(m_blockIndex, m_memoryBlockList[m_blockIndex]);
       _SetMessageToSend(messageToSend);
