@@ -21,9 +21,9 @@ namespace CalraVia.IRSplit.Network.PelsaRio.WaveUploadStates
 			// rejected.
 			if (message.FieldFT != 0x7d) //125
 				return false;
-			if (message.FieldFC[0] != 0xb3)//179
+			if (message.FieldFC[0] != IrStreamTransferMessage.k_fieldFc)
 				return false;
-			if (message.FieldPD[0] != 0x15) //21
+			if (message.FieldPD[0] != IrStreamTransferMessage.k_fieldPd0)
 				return false;
 			return true;
 		}
