@@ -208,7 +208,7 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
         public int GetNextId()
         {
             // The next free id is computed for the "Model" table by the shared provider helper.
-            return AccessPersistenceProvider.GetNextEntityId(m_accessDbHelper, "Model");
+            return AccessPersistenceProvider.GetNextEntityId(m_accessDbHelper, AccessDbHelper.k_modelTable);
         }
 
         /// <summary>

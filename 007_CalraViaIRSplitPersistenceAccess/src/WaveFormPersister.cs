@@ -198,7 +198,7 @@ namespace CalraVia.IRSplit.Persistence.AccessDb
 
       public int GetNextId()
       {
-         return AccessPersistenceProvider.GetNextEntityId(m_accessDbHelper, "WaveForm");
+         return AccessPersistenceProvider.GetNextEntityId(m_accessDbHelper, AccessDbHelper.k_waveformTable);
       }
       #endregion
 
