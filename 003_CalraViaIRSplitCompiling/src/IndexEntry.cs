@@ -21,13 +21,13 @@ namespace CalraVia.IRSplit.Compiling
             WaveForm wf = wfChunk.Source;
             SearchTags tags = wf.SearchTags;
             Tag modeTag = tags.GetTag(eTagTypeId.Mode);
-            Tag ensTag = tags.GetTag(eTagTypeId.Temperature);
+            Tag temperatureTag = tags.GetTag(eTagTypeId.Temperature);
             Tag fanTag = tags.GetTag(eTagTypeId.FanSpeed);
             Tag leftRightWSwingTag = tags.GetTag(eTagTypeId.Swing);
 
             EnumTagValue modeValue = modeTag.Value as EnumTagValue;
             m_mode = (byte)modeValue.TagLiteral.Id;
-            NumericTagValue tempValue = (NumericTagValue)ensTag.Value;
+            NumericTagValue tempValue = (NumericTagValue)temperatureTag.Value;
             if (!tempValue.IsInvalid)
             {
                 // Setpoints are stored in half degrees: 22.5 becomes 45. An invalid value becomes
