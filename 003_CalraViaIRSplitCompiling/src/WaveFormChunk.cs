@@ -31,8 +31,8 @@ namespace CalraVia.IRSplit.Compiling
         /// </summary>
         public override void UpdateReferences(Memory memory)
         {
-            uint m_irEncodingIndex = memory.GetIndexOf(m_IrEncodingChunk);
-            this._ReplaceBytes(0, m_irEncodingIndex);
+            uint irEncodingIndex = memory.GetIndexOf(m_IrEncodingChunk);
+            this._ReplaceBytes(0, irEncodingIndex);
         }
 
         private WaveForm m_source;
