@@ -14,7 +14,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.FwDatabaseDownloadStates
 
         public override int OperationPhase
         {
-            get { return 6; }
+            get { return (int)eFwDatabaseDownloadPhase.EndCfgEx8; }
         }
 
         public override void HandleDataReceived(object receivedMessage)

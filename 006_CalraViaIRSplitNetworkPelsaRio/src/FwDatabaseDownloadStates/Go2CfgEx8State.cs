@@ -14,7 +14,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.FwDatabaseDownloadStates
 
         public override int OperationPhase
         {
-            get { return 2; }
+            get { return (int)eFwDatabaseDownloadPhase.Go2CfgEx8; }
         }
 
         public override void HandleDataReceived(object receivedMessage)

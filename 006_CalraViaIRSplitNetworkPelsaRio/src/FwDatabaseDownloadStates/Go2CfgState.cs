@@ -16,7 +16,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.FwDatabaseDownloadStates
 
         public override int OperationPhase
         {
-            get { return 1; }
+            get { return (int)eFwDatabaseDownloadPhase.Go2Cfg; }
         }
 
         public override void HandleDataReceived(object receivedMessage)

@@ -17,7 +17,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.FwDatabaseDownloadStates
 
         public override int OperationPhase
         {
-            get { return 4; }
+            get { return (int)eFwDatabaseDownloadPhase.FwDatabaseMemoryDefine; }
         }
 
         public override void HandleDataReceived(object receivedMessage)

@@ -29,7 +29,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.WavePlayBackStates
 
         public override int OperationPhase
         {
-            get { return 2; }
+            get { return (int)eWavePlayBackPhase.PlayBack; }
         }
     }
 }

@@ -66,7 +66,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.WavePlayBackStates
         /// </summary>
         short m_blockIndex;
 
-        public override int OperationPhase { get { return 1; } }
+        public override int OperationPhase { get { return (int)eWavePlayBackPhase.TransferBack; } }
         /// <summary>
         /// The sub-phase is the 1-based number of the block being sent.
         /// </summary>

@@ -48,7 +48,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.WaveUploadStates
             }
         }
 
-        public override int OperationPhase { get { return 3; } }
+        public override int OperationPhase { get { return (int)eWaveFormUploadPhase.WaitForIrStreamAcquired; } }
         public override eStateKind Kind { get { return eStateKind.Slave; } }
     }
 }
