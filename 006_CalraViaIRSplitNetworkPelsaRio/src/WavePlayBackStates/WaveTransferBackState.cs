@@ -14,11 +14,9 @@ namespace CalraVia.IRSplit.Network.PelsaRio.WavePlayBackStates
     /// </summary>
     class WaveTransferBackState : BaseState
     {
-        const int m_dataBlockLength = 68;
-
         internal WaveTransferBackState(IEnumerable<byte> serializedWave)
         {
-            m_dataBlockList = serializedWave.Split(m_dataBlockLength);
+            m_dataBlockList = serializedWave.Split(Messages.IrStreamTransferBackMessage.k_maxDataBlockSize);
 
             var messageToSend = _CreateMessageToSend();
             _SetMessageToSend(messageToSend);
