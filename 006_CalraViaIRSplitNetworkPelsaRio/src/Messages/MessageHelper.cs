@@ -172,11 +172,11 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
         {
             Check.ValidateNotNullPrecondition(message);
             // Matched on type, code and first PD byte only, so any later PD bytes are ignored.
-            if (message.FieldFT != 0x7D)
+            if (message.FieldFT != WavePlayBackMessage.k_fieldFt)
             {
                 return false;
             }
-            if (!_AreEquals(message.FieldFC, new byte[] {0xB0}))
+            if (!_AreEquals(message.FieldFC, new[] {WavePlayBackMessage.k_fieldFc}))
             {
                 return false;
             }
@@ -184,7 +184,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio.Messages
             {
                 return false;
             }
-            if (message.FieldPD[0] != 2)
+            if (message.FieldPD[0] != WavePlayBackMessage.k_fieldPd)
             {
                 return false;
             }
