@@ -214,17 +214,16 @@ namespace CalraVia.IRSplit.Common.Reflection
         {
             Check.ValidateNotNullPrecondition(oFullPathList);
 
-            // Despite its name, this is true only when every path was added and false if any path
-            // failed.
-            bool bAnyFailure = true;
+            // True only when every path was added; false if any path failed.
+            bool bAllAdded = true;
             foreach (string fullPath in oFullPathList)
             {
                 bool bAdded = AddProbingPath(fullPath);
                 if (!bAdded)
-                    bAnyFailure = false;
+                    bAllAdded = false;
             }
 
-            return bAnyFailure;
+            return bAllAdded;
         }
 
         public bool AddProbingPath(string strFullPath)
