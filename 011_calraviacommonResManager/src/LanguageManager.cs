@@ -206,16 +206,15 @@ namespace calravia.common.ResManager
             }
 
             #region Recongition Available Languages
-            // Despite the variable name, this holds the assembly's file name without extension,
-            // used as the satellite prefix.
-            string ApplicationPath = System.IO.Path.GetFileNameWithoutExtension(runningAssembly.Location);
+            // The assembly's file name without extension, used as the satellite prefix.
+            string assemblyFileName = System.IO.Path.GetFileNameWithoutExtension(runningAssembly.Location);
             // Probes every known language and marks each one whose satellite assembly is missing;
             // flags already cleared stay cleared.
             foreach (string lang in Enum.GetNames(typeof(Languages)))
             {
                 try 
 	            {	        
-		            objAssembly = Assembly.Load(ApplicationPath + ".resources." + lang);
+		            objAssembly = Assembly.Load(assemblyFileName + ".resources." + lang);
                 }
                 catch(FileNotFoundException)
                 {
@@ -232,7 +231,7 @@ namespace calravia.common.ResManager
             {
                 try
                 {
-                    objAssembly = Assembly.Load(ApplicationPath + ".resources." + iniLang);
+                    objAssembly = Assembly.Load(assemblyFileName + ".resources." + iniLang);
                     _currentLanguage = iniLang;
                     rm = new TxtResourceManager("strings", objAssembly);
                 }
