@@ -166,10 +166,10 @@ namespace CalraVia.IRSplit.Core.Serializing
                 int id = int.Parse(modeCapNode.GetAttribute(k_modeCapIdAtt));
                 bool enabled = SerializationHelper.DeserializeBool(modeCapNode.GetAttribute(k_modeCapEnabledAtt));
                 bool temperatureSetpointAvailable = SerializationHelper.DeserializeBool(modeCapNode.GetAttribute(k_modeCapTempAvailableAtt));
-                // The high and low temperatures go through the same decimal helper as the other
-                // values and must round-trip in the format SerializationHelper.Serialize writes.
-                decimal lowestTemperature = SerializationHelper.DeserializeBoolDecimal(modeCapNode.GetAttribute(k_modeCapLowTempAtt));
-                decimal highestTemperature = SerializationHelper.DeserializeBoolDecimal(modeCapNode.GetAttribute(k_modeCapHighTempAtt));
+                // The high and low temperatures must round-trip in the format
+                // SerializationHelper.Serialize writes.
+                decimal lowestTemperature = SerializationHelper.DeserializeDecimal(modeCapNode.GetAttribute(k_modeCapLowTempAtt));
+                decimal highestTemperature = SerializationHelper.DeserializeDecimal(modeCapNode.GetAttribute(k_modeCapHighTempAtt));
                 bool halfDegree = SerializationHelper.DeserializeBool(modeCapNode.GetAttribute(k_modeCapHalfDegreeAtt));
                 bool swingAvailable = SerializationHelper.DeserializeBool(modeCapNode.GetAttribute(k_modeCapSwingAvailableAtt));                
                 bool fanAutoAvailable = SerializationHelper.DeserializeBool(modeCapNode.GetAttribute(k_modeCapFanAutoAvailableAtt));

@@ -115,7 +115,7 @@ namespace CalraVia.IRSplit.Core.Serializing
             return value == "1";
         }
 
-        public static decimal DeserializeBoolDecimal(string value)
+        public static decimal DeserializeDecimal(string value)
         {
             return decimal.Parse(value, ms_culture);
         }
