@@ -124,7 +124,7 @@ namespace CalraVia.IRSplit.Core.Serializing
 
         private static IEnumerable<ExportedWave> _DeserializeWaves(XmlElement wavesElem)
         {
-            List<ExportedWave> niceWaves = new List<ExportedWave>(); 
+            List<ExportedWave> exportedWaves = new List<ExportedWave>(); 
             
             foreach (XmlElement waveNode in wavesElem.SelectNodes(k_waveElem))
             {
@@ -136,17 +136,17 @@ namespace CalraVia.IRSplit.Core.Serializing
                 SearchTags searchTags = SerializationHelper.DeserializeSearchTags((XmlElement)waveNode.SelectSingleNode("SearchTags"));
 
                 List<OnOffSegment> onOffSegments = SerializationHelper.DeserializeSegments(segments);
-                ExportedWave niceWave = new ExportedWave(new Guid(guid), 
+                ExportedWave exportedWave = new ExportedWave(new Guid(guid), 
                                                  description, 
                                                  carrierFreq, 
                                                  hash, 
                                                  onOffSegments,
                                                  searchTags);
 
-                niceWaves.Add(niceWave);
+                exportedWaves.Add(exportedWave);
             }
 
-            return niceWaves;
+            return exportedWaves;
         }
 
         private static ExportedBrand _DeserializeBrand(XmlElement brandElem)
