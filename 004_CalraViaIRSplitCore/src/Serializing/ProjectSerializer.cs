@@ -181,7 +181,7 @@ namespace CalraVia.IRSplit.Core.Serializing
 
             foreach (XmlElement scenarioEl in scenarios)
             {
-                string desc = scenarioEl.GetAttribute(k_xmlProjectDescriptionAtt);
+                string desc = scenarioEl.GetAttribute(k_xmlScenarioDescriptionAtt);
                 // A non-numeric Index throws and aborts the whole load through the caller's catch.
                 int index = int.Parse(scenarioEl.GetAttribute(k_xmlScenarioIndexAtt));
 
@@ -192,9 +192,7 @@ namespace CalraVia.IRSplit.Core.Serializing
 
                 if (waveEl != null)
                 {
-                    // The attribute constant used here has the value "Guid", the same name the
-                    // waveform element is written with.
-                    string guidStr = waveEl.GetAttribute(k_xmlProjectModelGuidAtt);
+                    string guidStr = waveEl.GetAttribute(k_xmlWaveGuidAtt);
                     WaveForm wave = databaseProject.Model.TryGetWaveForm(new Guid(guidStr));
 
                     // guid has not been found, search by search tags.
@@ -241,8 +239,8 @@ namespace CalraVia.IRSplit.Core.Serializing
             foreach (XmlElement waveEl in waveNodeList)
             {
                 int id = int.Parse(waveEl.GetAttribute(k_xmlWaveIdAtt));
-                Guid guid = new Guid(waveEl.GetAttribute(k_xmlProjectModelGuidAtt));
-                string desc = waveEl.GetAttribute(k_xmlProjectDescriptionAtt);
+                Guid guid = new Guid(waveEl.GetAttribute(k_xmlWaveGuidAtt));
+                string desc = waveEl.GetAttribute(k_xmlWaveDescAtt);
                 ushort carrierFreq = ushort.Parse(waveEl.GetAttribute(k_xmlWaveCarrierFreqAtt));
                 // The stored hash is passed through as read rather than recomputed from the
                 // segments.
@@ -272,7 +270,7 @@ namespace CalraVia.IRSplit.Core.Serializing
 
             foreach (XmlElement scenarioEl in scenarios)
             {
-                string desc = scenarioEl.GetAttribute(k_xmlProjectDescriptionAtt);
+                string desc = scenarioEl.GetAttribute(k_xmlScenarioDescriptionAtt);
                 int index = int.Parse(scenarioEl.GetAttribute(k_xmlScenarioIndexAtt));
 
                 Scenario scenario = standaloneProject.GetScenario(index);
@@ -282,7 +280,7 @@ namespace CalraVia.IRSplit.Core.Serializing
 
                 if (waveEl != null)
                 {
-                    string guidStr = waveEl.GetAttribute(k_xmlProjectModelGuidAtt);
+                    string guidStr = waveEl.GetAttribute(k_xmlWaveGuidAtt);
                     // The indexer throws KeyNotFoundException when a scenario refers to a Guid not
                     // listed under WaveForms, so unlike database projects this aborts the load.
                     WaveForm wave = guidWaveXRef[new Guid(guidStr)];
