@@ -204,8 +204,7 @@ namespace CalraVia.IRSplit.Core.Serializing
                         // when some tag was saved.
                         if (!tags.IsEmpty)
                         {
-                            object t = databaseProject.Model;
-                            Model m = (Model)t;
+                            Model m = (Model)databaseProject.Model;
                             wave = m.TryGetWaveForm(tags);
                         }
                     }
