@@ -66,8 +66,8 @@ namespace CalraVia.IRSplit.Core.WaveCapture
             var swingInfo = new TagTypeInfo(swingType);
             tagTypeInfos.Add(swingInfo);
             // Swing off is always possible; on is added only when the mode supports swing.
-            swingInfo.AddValue(swingType.CreateValue(0));
-            if (modeCap.SwingAvailable) { swingInfo.AddValue(swingType.CreateValue(1)); }
+            swingInfo.AddValue(swingType.CreateValue((int)eSwingStatus.Off));
+            if (modeCap.SwingAvailable) { swingInfo.AddValue(swingType.CreateValue((int)eSwingStatus.On)); }
 
             var fanSpeedType = (EnumTagType)tagTypeRepos[eTagTypeId.FanSpeed];
             var fanSpeedInfo = new TagTypeInfo(fanSpeedType);
