@@ -95,7 +95,7 @@ namespace CalraVia.IRSplit.Core.WaveCapture
             {
                 // Modes without a setpoint still get one value, the invalid temperature, so no
                 // list is empty and the product below still yields commands.
-                tempInfo.AddValue(((TagType)tempDegType).InvalidValue);
+                tempInfo.AddValue(tempDegType.InvalidValue);
             }
 
             // sorting infos in order to maximize multicapture...

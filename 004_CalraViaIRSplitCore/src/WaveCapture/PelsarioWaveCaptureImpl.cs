@@ -43,7 +43,7 @@ namespace CalraVia.IRSplit.Core.WaveCapture
             List<OnOffSegment> onOffSegments = new List<OnOffSegment>(e.Value.Count());
             foreach (int segmentVal in e.Value)
             {
-                onOffSegments.Add(new OnOffSegment(counter, (int)segmentVal));
+                onOffSegments.Add(new OnOffSegment(counter, segmentVal));
                 counter++;
             }
 
