@@ -73,13 +73,13 @@ namespace CalraVia.IRSplit.Entities
 		{
 			Check.ValidateNotNullPrecondition(other);
 			
-			int thisMs = m_duration.ToMicroSeconds();
-			int otherMs = other.m_duration.ToMicroSeconds();
+			int thisMicros = m_duration.ToMicroSeconds();
+			int otherMicros = other.m_duration.ToMicroSeconds();
 
 			// The relative difference is taken against the longer segment, so the result is
 			// symmetric and lies in 0..1. Example: 300 and 400 microseconds give 100/400 = 0.25.
-			double minorDifference = Math.Abs(thisMs - otherMs);
-			double major = Math.Max(thisMs, otherMs);
+			double minorDifference = Math.Abs(thisMicros - otherMicros);
+			double major = Math.Max(thisMicros, otherMicros);
 
 			double differencePercentage = minorDifference/major;
 
