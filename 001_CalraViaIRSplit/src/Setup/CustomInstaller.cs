@@ -42,7 +42,7 @@ namespace CalraVia.IRSplit.Setup
         /// </summary>
         private void _Handle_Installer_AfterInstall(object sender, InstallEventArgs e)
         {
-            string sourceMdbPath = Path.Combine(AssemblyUtility.GetExecutingAssemblyDirectory(), "IrSplit.mdb");
+            string sourceMdbPath = Path.Combine(AssemblyUtility.GetExecutingAssemblyDirectory(), AppSettings.k_databaseFile);
 
             var sourceDbFile = new FileInfo(sourceMdbPath);
             //remove readonly attribute from database file
