@@ -153,8 +153,8 @@ namespace CalraVia.IRSplit.Dialogs
             // 
             // numTolerance
             // 
-            numTolerance.Maximum = new decimal(30);
-            numTolerance.Minimum = new decimal(15);
+            numTolerance.Maximum = new decimal(AppSettings.k_maxWaveMatchTolerancePerc);
+            numTolerance.Minimum = new decimal(AppSettings.k_minWaveMatchTolerancePerc);
             numTolerance.Name = "numTolerance";
             _AddRow("Wave match tolerance (%):", numTolerance, 3);
             // 
