@@ -5,7 +5,7 @@ using Xunit;
 namespace CalraVia.IRSplit.Tests.CalraviaCommon
 {
     /// <summary>
-    /// Jobs 4 and 6 of the calravia common library: node status collection and BitHelper.Encrypt.
+    /// The calravia common library's node status collection and BitHelper.Encrypt.
     /// </summary>
     public class CommonUtilsTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace CalraVia.IRSplit.Tests.CalraviaCommon
 {
     /// <summary>
-    /// Jobs 1-3 of the calravia common library: a launcher's argument parsing, its configuration
+    /// The calravia common library: a launcher's argument parsing, its configuration
     /// and the updater. ContextCommon is static, so these tests share one class (run one by one).
     /// </summary>
     public class LauncherTests : IDisposable

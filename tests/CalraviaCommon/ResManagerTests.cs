@@ -7,7 +7,7 @@ using Xunit;
 namespace CalraVia.IRSplit.Tests.CalraviaCommon
 {
     /// <summary>
-    /// Job 5: the 011 managers over the dictionaries Texts.resx and DefaultTexts.resx beside this file.
+    /// The 011 managers over the dictionaries Texts.resx and DefaultTexts.resx beside this file.
     /// </summary>
     public class ResManagerTests
     {

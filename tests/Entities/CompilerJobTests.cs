@@ -9,7 +9,7 @@ using Xunit;
 namespace CalraVia.IRSplit.Tests.Entities
 {
     /// <summary>
-    /// Job 5 of issue 3: a project compiled into the device's memory image.
+    /// A project compiled into the device's memory image.
     /// </summary>
     [Collection("Database")]
     public class CompilerJobTests

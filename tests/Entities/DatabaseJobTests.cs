@@ -6,7 +6,7 @@ using Xunit;
 namespace CalraVia.IRSplit.Tests.Entities
 {
     /// <summary>
-    /// Jobs 1-4 of issue 3: brands, models and wave forms in the database, whose search tags are
+    /// Brands, models and wave forms in the database, whose search tags are
     /// read back with the tag types it holds.
     /// </summary>
     [Collection("Database")]
