@@ -30,8 +30,7 @@ namespace CalraVia.IRSplit.Network.PelsaRio
             var serializedWaveForm = new List<byte>();
             foreach (var waveItem in waveForm)
             {
-                int waveLength = waveItem;
-                ushort stdLength = (ushort)(waveLength / 10);
+                ushort stdLength = (ushort)(waveItem / 10);
                 var serializedLengthItem = new List<byte>(BitConverter.GetBytes(stdLength));
                 // The wire order is little-endian whatever the host order, so big-endian hosts
                 // swap the two bytes.
