@@ -170,9 +170,8 @@ namespace CalraVia.IRSplit.Network.PelsaRio
         {
           if (m_operationCompletedDelegate != null)
           {
-            // Both failure paths report the connect engine's result, so a failed open here reports
-            // that value.
-            m_operationCompletedDelegate(this, new EventArgs<eOperationResult>(e.Value));
+            // The connect check passed, so a failed open is reported as an error of its own.
+            m_operationCompletedDelegate(this, new EventArgs<eOperationResult>(eOperationResult.Error));
           }
         }
       }

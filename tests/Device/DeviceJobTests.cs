@@ -135,6 +135,20 @@ namespace CalraVia.IRSplit.Tests.Device
         }
 
         [Fact]
+        public void PortGoneAfterThePassedConnectCheck_OperationEndsWithError()
+        {
+            using (var device = PelsaRioDeviceStandIn.Start("", "/dev/ttyACM9"))
+            {
+                // The link goes once the device has answered the check, so the port cannot be opened again.
+                var removeLink = new Thread(() => { if (device.WaitForLine("OBJECTMODEL") != null) File.Delete(device.PortName); });
+                removeLink.Start();
+                Assert.Equal(eOperationResult.Error, PelsaRioDeviceStandIn.Run(new DeviceInfoRequestEngine(), device.PortName, null));
+                removeLink.Join();
+                Assert.Null(device.WaitForLine("FWVERSION", 500));
+            }
+        }
+
+        [Fact]
         public void StopOperation_DuringCapture_IsCancelledByUser_AndStopsTheDevice()
         {
             using (var device = PelsaRioDeviceStandIn.Start())
