@@ -59,11 +59,9 @@ namespace CalraVia.IRSplit.Common.Reflection
                 // lookup. A failed load adds nothing, so it is tried again on the next call.
                 if (!m_oTypeMap.ContainsKey(oTypeInfo))
                     m_oTypeMap.Add(oTypeInfo, _LoadType(oTypeInfo));
-            }
 
-            // The read happens outside the lock, so it can race with a concurrent Add on the same
-            // dictionary.
-            return m_oTypeMap[oTypeInfo];
+                return m_oTypeMap[oTypeInfo];
+            }
         }
 
         private Type _LoadType(TypeInfo oTypeInfo)
@@ -96,9 +94,9 @@ namespace CalraVia.IRSplit.Common.Reflection
             {
                 if (!m_oAssemblyMap.ContainsKey(oTypeInfo.AssemblyID))
                     m_oAssemblyMap.Add(oTypeInfo.AssemblyID, _LoadAssembly(oTypeInfo));
-            }
 
-            return m_oAssemblyMap[oTypeInfo.AssemblyID];
+                return m_oAssemblyMap[oTypeInfo.AssemblyID];
+            }
         }
 
         private Assembly _TryLoad(string strFileName)
