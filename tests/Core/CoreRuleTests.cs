@@ -40,17 +40,20 @@ namespace CalraVia.IRSplit.Tests.Core
                 Assert.False(anonymous.CanRemoveModel(calraViaPublic));
                 Assert.False(anonymous.CanAddMultiWaves(installer));
 
-                Assert.False(Membership.Authenticate("Power", "power"));
+                // The program's configuration holds no password: no name, guess or empty password logs in.
+                Assert.False(Membership.Authenticate("Power", "Power"));
+                Assert.False(Membership.Authenticate("Admin", "Admin"));
+                Assert.False(Membership.Authenticate("Admin", ""));
                 Assert.Equal("Anonymous", Membership.CurrentUser.Name);
 
-                Assert.True(Membership.Authenticate("Power", "Power"));
+                Membership.ForcePowerUser();
                 var power = _CurrentPolicy();
                 Assert.True(power.CanViewDatabase(eDatabaseType.All));
                 Assert.True(power.CanAddMultiWaves(installer | calraViaPersonal));
                 Assert.False(power.CanDeleteWaves(calraViaPublic));
                 Assert.False(power.CanRenameBrand(eDatabaseType.All));
 
-                Assert.True(Membership.Authenticate("Admin", "Admin"));
+                Membership.ForceAdminUser();
                 var admin = _CurrentPolicy();
                 Assert.True(admin.CanModifyModeCaps(eDatabaseType.All));
                 Assert.True(admin.CanDeleteWaves(calraViaPublic));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Configuration;
 using System.Security.Principal;
 using CalraVia.IRSplit.Entities;
 using CalraVia.IRSplit.Common.Diagnostics;
@@ -12,9 +13,9 @@ namespace CalraVia.IRSplit.Core.Security
 	public static class Membership
 	{
         private const string k_adminUserName = "Admin";
-        private const string k_adminUserPwd = "Admin";
+        private const string k_adminUserPwdKey = "adminUserPwd";
         private const string k_powerUserName = "Power";
-        private const string k_powerUserPwd = "Power";
+        private const string k_powerUserPwdKey = "powerUserPwd";
 
         private static User ms_currentUser;
 
@@ -107,25 +108,33 @@ namespace CalraVia.IRSplit.Core.Security
         }
 
         /// <summary>
-        /// Compares with ordinal, case-sensitive string equality. A failed attempt returns false
-        /// and leaves the current user as it was, so an earlier login stays in effect.
+        /// Compares with ordinal, case-sensitive string equality against the passwords of the
+        /// application configuration; a role whose password is empty there cannot log in. A failed
+        /// attempt returns false and leaves the current user as it was, so an earlier login stays
+        /// in effect.
         /// </summary>
         public static bool Authenticate(string userName, string password)
         {
-            if (userName == k_adminUserName && password == k_adminUserPwd)
+            if (userName == k_adminUserName && _IsConfiguredPassword(k_adminUserPwdKey, password))
             {                
                 // Each successful login builds a fresh policy object rather than sharing one
                 // between users.
                 ms_currentUser = _CreateAdminUser();
                 return true;
             }
-            if (userName == k_powerUserName && password == k_powerUserPwd)
+            if (userName == k_powerUserName && _IsConfiguredPassword(k_powerUserPwdKey, password))
             {
                 ms_currentUser = _CreatePowerUser();
                 return true;
             }
 
             return false;
+        }
+
+        private static bool _IsConfiguredPassword(string key, string password)
+        {
+            string configuredPassword = ConfigurationManager.AppSettings[key];
+            return !string.IsNullOrEmpty(configuredPassword) && password == configuredPassword;
         }
 
         public static User CurrentUser
